@@ -1,0 +1,105 @@
+using System.Collections;
+using UnityEngine;
+
+public class WoodenBox : MonoBehaviour
+{
+    [Header("References")] 
+    [SerializeField] private GameObject coinPrefab;
+    [SerializeField] private int numberOfCoins;
+    [SerializeField] private GameObject mimicPrefab; 
+
+    [SerializeField] private float spawnRadius = 1f;
+    [SerializeField] private float coinSpeed = 5f;           
+    [SerializeField] private float coinFinalFallTime = 0.5f;
+    [Header("Setings")]
+    [SerializeField] private float mimicChance = 0.2f;
+
+    [Header("Status")]
+    [SerializeField] private float currentDamage;
+    [SerializeField] private float health;
+    [SerializeField] private float currentHealth;
+    [SerializeField] private ManagerAnimation anim; 
+
+    private void Start()
+    {
+        // The int overload excludes the upper bound, so a box holds 5 to 9 coins.
+        numberOfCoins = Random.Range(5, 10);
+        anim = gameObject.GetComponent<ManagerAnimation>();
+        currentHealth = health;
+    }
+
+    public void BreakBox()
+    {
+        // With the default 0.2, about one box in five yields a mimic and no coins.
+        if (Random.value < mimicChance)
+        {
+            Instantiate(mimicPrefab, transform.position, Quaternion.identity);
+        }
+        else
+        {
+            // Instancia as moedas
+            for (int i = 0; i < numberOfCoins; i++)
+            {
+                // Spreads the coins evenly around a circle. With 8 coins they sit 45 degrees
+                // apart.
+                float angle = i * (2 * Mathf.PI / numberOfCoins);
+                Vector3 pos = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * spawnRadius;
+
+                GameObject coin = Instantiate(coinPrefab, transform.position, Quaternion.identity);
+
+                StartCoroutine(MoveCoin(coin, pos));
+            }
+        }
+        // The coroutines run on this box, so destroying it stops them after the current frame.
+        // Coins stay near where they spawned.
+        Destroy(gameObject);
+    }
+
+    private IEnumerator MoveCoin(GameObject coin, Vector3 finalPosition)
+    {
+        Vector3 startPosition = coin.transform.position;
+        // finalPosition is an offset around the origin, not around the box. The second loop
+        // therefore moves each coin towards a point near world zero.
+        Vector3 initialTargetPosition = startPosition + (finalPosition.normalized * spawnRadius);
+
+        float time = 0f;
+
+        while (time < 1f)
+        {
+            time += Time.deltaTime * coinSpeed;
+            coin.transform.position = Vector3.Lerp(startPosition, initialTargetPosition, time);
+            yield return null;
+        }
+
+        time = 0f;
+
+        while (time < 1f)
+        {
+            time += Time.deltaTime / coinFinalFallTime;
+            coin.transform.position = Vector3.Lerp(initialTargetPosition, finalPosition, time);
+            yield return null;
+        }
+
+        coin.transform.position = finalPosition;
+    }
+
+    private void UpdateHealth()
+    {
+        if (currentHealth <= 0f)
+        {
+            BreakBox();
+        }
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "Bullet")
+        {
+            // Each bullet does 1 damage, so health sets how many hits break the box.
+            currentDamage = 1f;
+            anim.SetBool("hit", true);
+            currentHealth -= currentDamage;
+            UpdateHealth();
+        }
+    }
+}
