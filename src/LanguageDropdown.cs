@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine.Localization.Settings;
-using Steamworks;
 
 /// <summary>
 /// Maps dropdown option indices to language codes in both directions. The option order in the

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Steamworks;
 
 /// <summary>
 /// Owns the four card slots shown at level-up and, after each pick, updates every slot's pool.

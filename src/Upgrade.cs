@@ -11,3 +11,12 @@ public class Upgrade
     public UpgradeType upgradeType;
     public int upgradeValue;
 }
+
+public enum UpgradeType
+{
+    XpUpgrade,
+    HealthUpgrade,
+    ReloadUpgrade,
+    ReloadSpeedUpgrade,
+    DoubleXpUpgrade
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Localization.Settings;
+
+namespace Example
+{
+    /// <summary>The project's settings as Unity keeps them: layers, the layer collision matrix, locales and the display.</summary>
+    public static class ProjectSettings
+    {
+        public static readonly string[] Layers =
+        {
+            "Default", "TransparentFX", "Ignore Raycast", "Player", "Water", "UI",
+            "Invulnerable", "Enemy", "GroundHard", "GroundSoft", "Wall", "Coletable", "Bullet"
+        };
+
+        public static void Apply()
+        {
+            for (int i = 0; i < Layers.Length; i++)
+            {
+                LayerMask.Names[i] = Layers[i];
+            }
+            LocalizationSettings.AvailableLocaleCodes = new List<string> { "en", "pt", "es", "ja" };
+            Screen.resolutions = new[]
+            {
+                new Resolution { width = 1280, height = 720, refreshRate = 60 },
+                new Resolution { width = 1280, height = 1024, refreshRate = 60 },
+                new Resolution { width = 1600, height = 900, refreshRate = 60 },
+                new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+                new Resolution { width = 1920, height = 1200, refreshRate = 60 }
+            };
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Example
+{
+    public static partial class Scenes
+    {
+        private static void Boss()
+        {
+            Managers();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+public enum BossType
+{
+    IronMaiden,
+    Firestarter,
+    BulletForMyValentine,
+    GunsNRoses,
+    WantedDeadOrAlive,
+    GhostRidersInTheSky
+}

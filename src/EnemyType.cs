@@ -1,0 +1,12 @@
+public enum EnemyType
+{
+    Witch,
+    Banjo,
+    Miner,
+    Saloon,
+    Mini,
+    Mailman,
+    Boomer,
+    OneArm,
+    Tank
+}

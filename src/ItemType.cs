@@ -1,0 +1,6 @@
+public enum ItemType
+{
+    Upgrade,
+    Stand,
+    Card
+}

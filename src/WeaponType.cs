@@ -1,0 +1,6 @@
+public enum WeaponType
+{
+    Revolver,
+    Shotgun,
+    SubmachineGun
+}
