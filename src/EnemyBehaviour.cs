@@ -83,6 +83,7 @@ public class EnemyBehaviour : Character
     /// </summary>
     protected void Start()
     {
+        ApplyUpgrade();
         if (enemySOConfigs != null && enemySOConfigs.Count > 0)
         {
             UpdateEnemySOBasedOnTime();
@@ -619,7 +620,7 @@ public class EnemyBehaviour : Character
         {
             lastDamageTime = Time.time;
             currentDamage = Mathf.RoundToInt(PlayerBehaviour.Instance.GetAttack() - defense);
-            if (currentDamage <= 1)
+            if (currentDamage > 1)
             {
                 currentHealth -= currentDamage;
                 bloodParticle.Play();

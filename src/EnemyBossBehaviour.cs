@@ -42,6 +42,7 @@ public class EnemyBossBehaviour : EnemyBehaviour
     /// </summary>
     void Start()
     {
+        ApplyUpgrade();
         player = PlayerBehaviour.Instance.transform;
         ApplyBossSO();
         InitializeBoss();

@@ -5,6 +5,7 @@ using UnityEngine;
 public class EnemySpecialBehaviour : EnemyBehaviour
 {
     private bool isCanAuidoDie = true;
+    private bool isTypeApplied;
 
     [SerializeField] private bool isRushing = false;
     [Header("Tank")]
@@ -36,7 +37,7 @@ public class EnemySpecialBehaviour : EnemyBehaviour
     /// </summary>
     private void Start()
     {
-
+        ApplyUpgrade();
         if (enemySO != null)
         {
             // Shuffles the list Count + 1 times before the random pick.
@@ -74,19 +75,19 @@ public class EnemySpecialBehaviour : EnemyBehaviour
     }
 
     /// <summary>
-    /// Runs every physics step, so the non-coroutine branches (Mini, OneArm, Boomer, Tank, Witch)
-    /// act as per-tick updates.
+    /// Runs every physics step: Witch, Boomer and Tank act as per-tick updates, the other types act
+    /// once per enemy.
     /// </summary>
     private void ApplyEnemyTypeLogic(EnemyType enemyType)
     {
+        if (isTypeApplied && enemyType != EnemyType.Witch && enemyType != EnemyType.Boomer && enemyType != EnemyType.Tank) return;
+        isTypeApplied = true;
         switch (enemyType)
         {
             case EnemyType.Witch:
                 WitchBehaviour();
                 break;
             case EnemyType.Banjo:
-                // These branches start a new coroutine on every physics step, and each one loops
-                // forever.
                 StartCoroutine(BanjoBehaviour());
                 break;
             case EnemyType.Miner:
@@ -96,8 +97,6 @@ public class EnemySpecialBehaviour : EnemyBehaviour
                 StartCoroutine(SaloonBehaviour());
                 break;
             case EnemyType.Mini:
-                // Mini and OneArm multiply on every tick: after three ticks scale is 0.125 and
-                // speed 3.375 times the start value; attack doubles the same way.
                 MiniBehaviour();
                 break;
             case EnemyType.Mailman:
@@ -320,12 +319,11 @@ public class EnemySpecialBehaviour : EnemyBehaviour
     private void BoomerBehaviour()
     {
         // Explosion damage is twice attack. Once timerLife runs out, health is set to 0 so Death
-        // explodes again in the same tick.
+        // explodes it on the next step.
         explosionDamage = attack * 2;
         timerLife -= Time.deltaTime;
         if (timerLife < 0)
         {
-            Explode();
             currentHealth = 0;
         }
     }

@@ -228,9 +228,9 @@ public class HudManager : MonoBehaviour
             }
         }
 
-        // Only coinsText is forced to its final value; a skip can leave totalCoinsText short of
-        // the saved total.
+        // Both texts end on their final values, whether the loops finished or were skipped.
         coinsText.text = totalCoins.ToString();
+        totalCoinsText.text = PlayerPrefs.GetInt("TotalCoins").ToString();
         isSkipping = false;
     }
 

@@ -51,6 +51,7 @@ public class PlayerBehaviour : Character
 
     private void Start()
     {
+        ApplyUpgrade("Upgrade_HealthUpgrade");
         currentHealth = maxHealth;
 
         rig = GetComponent<Rigidbody2D>();

@@ -412,7 +412,7 @@ public class StandBehaviour : MonoBehaviour
         // While this comparison holds, the countdown runs. Each time it drops below zero, a tenth
         // of GetHealth() is passed to SetCurrentHealth and the countdown restarts at
         // regenerationTimer.
-        if (PlayerBehaviour.Instance.GetCurrentHealth() > PlayerBehaviour.Instance.GetHealth())
+        if (PlayerBehaviour.Instance.GetCurrentHealth() < PlayerBehaviour.Instance.GetHealth())
         {
             currRegenerationTimer -= Time.deltaTime;
 

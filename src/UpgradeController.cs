@@ -128,10 +128,9 @@ public class UpgradeController : MonoBehaviour
 
     public int AttackCritical()
     {
-        // Uses <= where the other rolls use <, so this succeeds on criticalChance + 1 of
-        // generalChance values; with generalChance 10 and criticalChance 1, values 0 and 1 hit, a
-        // 20% rate.
-        if (Random.Range(0, generalChance) <= criticalChance)
+        // Succeeds on criticalChance of generalChance values; with generalChance 10 and
+        // criticalChance 1, only value 0 hits, a 10% rate.
+        if (Random.Range(0, generalChance) < criticalChance)
         {
             // Returns a damage multiplier: criticalDamege on a hit, 1 otherwise.
             return criticalDamege;

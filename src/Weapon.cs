@@ -49,7 +49,6 @@ public class Weapon : MonoBehaviour
         ApplyWeaponData();
         ApplyUpgrade();
         ApplyItemShop();
-        ApplyItemShop();
 
         currentShoots = maxShoots;
         CanUseGun = true;

@@ -26,13 +26,14 @@ public class Xp : MonoBehaviour
 
     private void Start()
     {
-        // Sprites are taken from xpSprites by index, so the list must hold at least three entries
+        // Sprites are taken from xpSprites by index, so the list must hold at least four entries
         // or this throws.
         xpSpriteDict = new System.Collections.Generic.Dictionary<int, Sprite>
         {
             { 1, xpSprites[0] },
             { 80, xpSprites[1] }, 
-            { 160, xpSprites[2] } 
+            { 160, xpSprites[2] }, 
+            { 240, xpSprites[3] }
         };
 
         UpdateSpriteBasedOnXp();
