@@ -28,6 +28,7 @@ namespace Example
         {
             PlayerLoop.Reset();
             InputFeed.Reset();
+            AudioSource.TakePlayed();
             ProjectSettings.Apply();
             PlayerLoop.SceneBuilder = Scenes.Build;
             SceneManager.LoadScene(scene);
@@ -127,11 +128,18 @@ namespace Example
                 output.WriteLine("no active " + name);
                 return;
             }
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
-            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-            Button button = go.GetComponent<Button>();
-            if (button != null && button.interactable) button.onClick.Invoke();
+            try
+            {
+                PointerEventData data = new PointerEventData(EventSystem.current);
+                foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+                foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+                Button button = go.GetComponent<Button>();
+                if (button != null && button.interactable) button.onClick.Invoke();
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine($"click {name}: {ex}");
+            }
         }
 
         public string ScreenText()
@@ -157,7 +165,7 @@ namespace Example
                             w.WriteLine($"slider {g.name}: {s.value.ToString("0.##", CultureInfo.InvariantCulture)}");
                             break;
                         case TMP_Dropdown d:
-                            w.WriteLine($"dropdown {g.name}: {d.value} {(d.value < d.options.Count ? d.options[d.value].text : "")}");
+                            w.WriteLine($"dropdown {g.name}: {d.value} {(d.value >= 0 && d.value < d.options.Count ? d.options[d.value].text : "")}");
                             break;
                         case SpriteRenderer r when r.enabled:
                             Vector3 p = g.transform.position;

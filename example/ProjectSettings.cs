@@ -4,7 +4,7 @@ using UnityEngine.Localization.Settings;
 
 namespace Example
 {
-    /// <summary>The project's settings as Unity keeps them: layers, the layer collision matrix, locales and the display.</summary>
+    /// <summary>The project's settings as Unity keeps them (layers, locales, the display), and the display as a fresh start finds it.</summary>
     public static class ProjectSettings
     {
         public static readonly string[] Layers =
@@ -28,6 +28,11 @@ namespace Example
                 new Resolution { width = 1920, height = 1080, refreshRate = 60 },
                 new Resolution { width = 1920, height = 1200, refreshRate = 60 }
             };
+            Screen.currentResolution = Screen.resolutions[3];
+            Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
+            QualitySettings.vSyncCount = 1;
+            Application.QuitRequested = false;
+            Application.LastOpenedURL = null;
         }
     }
 }

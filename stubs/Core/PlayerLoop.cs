@@ -81,6 +81,7 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy) Activate(g);
             }
+            ProcessDestroys();
         }
 
         public static void Frame(float dt)
