@@ -198,7 +198,8 @@ namespace GameTests
             ScoreManager.Instance.AddCoins(7);
             ScoreManager.Instance.AddPoints(40);
             Player.GetHit(500);
-            p.Do("frames 240");
+            p.Do(string.Concat(Enumerable.Repeat("press e\n", 120)));
+            Assert.Contains("text TotalCoinsText: 21", p.Screen());
             Assert.Contains("text TitleLose", p.Screen());
             Assert.Contains("text NewRecord", p.Screen());
             Assert.Equal(20, PlayerPrefs.GetInt("Player_Reward"));
@@ -236,17 +237,21 @@ namespace GameTests
         }
 
         [Fact]
-        public void StandTierTwoAddsShockWave()
+        public void StandTierTwo_PhoenixRiffsRegenerates()
         {
-            using var p = new Play("stage", () => PlayerPrefs.SetInt("Stand_ThunderRose", 1));
+            using var p = new Play("stage", () => PlayerPrefs.SetInt("Stand_PheonixRiffs", 1));
             p.Do("frames 2");
             LevelUp(p);
-            p.Do(Click(Cards.First(c => c.RandomCard.isStand)));
+            Cards[0].RandomCard = Cards[0].CardSO.First(c => c.name == "Pheonix Riffs" && c.tier == 1);
+            p.Do(Click(Cards[0]));
             LevelUp(p);
-            Cards[0].RandomCard = Cards[0].CardSO.First(c => c.name == "Thunder Rose" && c.tier == 2);
-            p.Do(Click(Cards[0]) + "\nframes 260");
+            Cards[0].RandomCard = Cards[0].CardSO.First(c => c.name == "Pheonix Riffs" && c.tier == 2);
+            p.Do(Click(Cards[0]) + "\nframes 10");
+            Player.SetCurrentHealth(-50);
+            float hurt = Player.GetCurrentHealth();
+            p.Do("frames 200");
             Assert.Equal(2, Object.FindObjectOfType<StandBehaviour>().CardTier);
-            Assert.Contains("sprite ThunderRoseShockWave(Clone)", p.Screen());
+            Assert.True(Player.GetCurrentHealth() > hurt);
         }
     }
 }

@@ -105,6 +105,7 @@ namespace GameTests
             int chance = (int)Kit.GetField(upgrades, "generalChance");
             Kit.Set(e, "defense", 1f, "maxHealth", 500f, "currentHealth", 500f);
             Kit.Set(upgrades, "criticalChance", 0);
+            Assert.All(Enumerable.Range(0, 50), _ => Assert.Equal(1, upgrades.AttackCritical()));
             Hit(e);
             Assert.Equal(500 - (Player.GetAttack() - 1), Health(e));
             Kit.Set(upgrades, "criticalChance", chance);
