@@ -149,7 +149,7 @@ namespace GameTests
             try
             {
                 p.Do("click Credits\nclick Website");
-                Assert.Equal("https://github.com/", Application.LastOpenedURL);
+                Assert.Equal("https://example.com/credits", Application.LastOpenedURL);
                 p.Do("click CreditsBack\nclick Options\nframes 1\nclick ResetSaves");
                 Assert.Equal(0, PlayerPrefs.GetInt("StartGame"));
                 Assert.False(Application.QuitRequested);

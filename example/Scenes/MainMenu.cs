@@ -51,7 +51,7 @@ namespace Example
             MenuSwap("OptionsBack", options, null, "Back", menu, main.OffOpitons);
 
             Kit.Text("CreditsInfo", credits.transform, "A roguelite by its team. Thanks for playing!");
-            MenuButton("Website", credits, null, "Website", () => buttons.OpenURL("https://github.com/"));
+            MenuButton("Website", credits, null, "Website", () => buttons.OpenURL("https://example.com/credits"));
             Button creditsBack = MenuSwap("CreditsBack", credits, null, "Back", menu, main.OffCredits);
 
             TMP_Dropdown plain = Kit.Dropdown("DropdownWithoutPlaceholder", sample.transform, "Option A", "Option B", "Option C");

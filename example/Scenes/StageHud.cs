@@ -36,7 +36,7 @@ namespace Example
             Kit.Text("PauseTitle", pauseMenu.transform, "Paused");
             resume = Kit.Button("Resume", pauseMenu.transform, buttons.Resume).gameObject;
             Kit.Button("Restart", pauseMenu.transform, buttons.Resart);
-            Kit.Button("EndRun", pauseMenu.transform, buttons.ResartMenu);
+            Kit.Button("EndRun", pauseMenu.transform, buttons.Resume).onClick.AddListener(buttons.ResartMenu);
             optionsMenu = Kit.Ui("OptionsMenu", paused.transform);
             GameObject options = optionsMenu;
             Buttons toggle = options.AddComponent<Buttons>();
