@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
 
         /// <summary>True from Play until Stop; time does not end a clip here.</summary>

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
         public static Camera main

@@ -78,7 +78,7 @@ namespace UnityEngine.InputSystem
 
         /// <summary>
         /// Called by the frame loop at the start of each frame: presses and releases fed since the
-        /// previous call become this frame's wasPressedThisFrame / wasReleasedThisFrame, and the
+        /// previous call become this frame's wasPressedThisFrame, and the
         /// mouse movement fed since then becomes Mouse.delta.
         /// </summary>
         public static void BeginFrame()

@@ -9,17 +9,13 @@ namespace UnityEngine.InputSystem.Controls
     {
         private bool down;
         private bool pressedSinceLatch;
-        private bool releasedSinceLatch;
         private bool pressedThisFrame;
-        private bool releasedThisFrame;
 
         /// <summary>The state the host last fed, seen at once.</summary>
         public bool isPressed => down;
 
         /// <summary>True for the frame after a press that came since the previous frame began.</summary>
         public bool wasPressedThisFrame => pressedThisFrame;
-
-        public bool wasReleasedThisFrame => releasedThisFrame;
 
         internal void Set(bool value)
         {
@@ -32,19 +28,13 @@ namespace UnityEngine.InputSystem.Controls
             {
                 pressedSinceLatch = true;
             }
-            else
-            {
-                releasedSinceLatch = true;
-            }
         }
 
-        // A press and release between two frames show as both pressed and released this frame.
+        // A press and release between two frames still shows as pressed this frame.
         internal void Latch()
         {
             pressedThisFrame = pressedSinceLatch;
-            releasedThisFrame = releasedSinceLatch;
             pressedSinceLatch = false;
-            releasedSinceLatch = false;
         }
     }
 
@@ -143,52 +133,14 @@ namespace UnityEngine.InputSystem
         private KeyControl Key(string controlName) => (KeyControl)Button(controlName);
 
         public KeyControl aKey => Key("a");
-        public KeyControl bKey => Key("b");
-        public KeyControl cKey => Key("c");
         public KeyControl dKey => Key("d");
         public KeyControl eKey => Key("e");
-        public KeyControl fKey => Key("f");
-        public KeyControl gKey => Key("g");
-        public KeyControl hKey => Key("h");
-        public KeyControl iKey => Key("i");
-        public KeyControl jKey => Key("j");
-        public KeyControl kKey => Key("k");
-        public KeyControl lKey => Key("l");
-        public KeyControl mKey => Key("m");
-        public KeyControl nKey => Key("n");
-        public KeyControl oKey => Key("o");
-        public KeyControl pKey => Key("p");
         public KeyControl qKey => Key("q");
         public KeyControl rKey => Key("r");
         public KeyControl sKey => Key("s");
-        public KeyControl tKey => Key("t");
-        public KeyControl uKey => Key("u");
-        public KeyControl vKey => Key("v");
         public KeyControl wKey => Key("w");
-        public KeyControl xKey => Key("x");
-        public KeyControl yKey => Key("y");
-        public KeyControl zKey => Key("z");
-        public KeyControl digit0Key => Key("digit0");
-        public KeyControl digit1Key => Key("digit1");
-        public KeyControl digit2Key => Key("digit2");
-        public KeyControl digit3Key => Key("digit3");
-        public KeyControl digit4Key => Key("digit4");
-        public KeyControl digit5Key => Key("digit5");
-        public KeyControl digit6Key => Key("digit6");
-        public KeyControl digit7Key => Key("digit7");
-        public KeyControl digit8Key => Key("digit8");
-        public KeyControl digit9Key => Key("digit9");
         public KeyControl spaceKey => Key("space");
-        public KeyControl enterKey => Key("enter");
         public KeyControl escapeKey => Key("escape");
-        public KeyControl tabKey => Key("tab");
-        public KeyControl backspaceKey => Key("backspace");
-        public KeyControl leftShiftKey => Key("leftShift");
-        public KeyControl rightShiftKey => Key("rightShift");
-        public KeyControl leftCtrlKey => Key("leftCtrl");
-        public KeyControl rightCtrlKey => Key("rightCtrl");
-        public KeyControl leftAltKey => Key("leftAlt");
-        public KeyControl rightAltKey => Key("rightAlt");
         public KeyControl upArrowKey => Key("upArrow");
         public KeyControl downArrowKey => Key("downArrow");
         public KeyControl leftArrowKey => Key("leftArrow");

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         private const string FileName = "playerprefs.json";
 
-        // Values are int or string (a non-integral number in the file is kept as float); null until first use.
+        // Values are int or string; null until first use.
         private static Dictionary<string, object> values;
 
         private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
@@ -66,29 +66,11 @@ namespace UnityEngine
             {
                 return loaded;
             }
-            try
+            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path));
+            foreach (JsonProperty property in doc.RootElement.EnumerateObject())
             {
-                using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path));
-                foreach (JsonProperty property in doc.RootElement.EnumerateObject())
-                {
-                    JsonElement v = property.Value;
-                    if (v.ValueKind == JsonValueKind.String)
-                    {
-                        loaded[property.Name] = v.GetString();
-                    }
-                    else if (v.ValueKind == JsonValueKind.Number)
-                    {
-                        loaded[property.Name] = v.TryGetInt32(out int i) ? i : (object)(float)v.GetDouble();
-                    }
-                }
-            }
-            catch (JsonException e)
-            {
-                Debug.LogWarning("PlayerPrefs: ignoring unreadable " + path + ": " + e.Message);
-            }
-            catch (System.InvalidOperationException e)
-            {
-                Debug.LogWarning("PlayerPrefs: ignoring unreadable " + path + ": " + e.Message);
+                JsonElement v = property.Value;
+                loaded[property.Name] = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetInt32();
             }
             return loaded;
         }

@@ -120,15 +120,6 @@ namespace UnityEngine
         {
             layerWeights[layerIndex] = weight;
         }
-
-        // Readers for the host; unset values read as 0/false, and layer 0 as weight 1.
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
-
-        public int GetInteger(string name) => integers.TryGetValue(name, out int value) ? value : 0;
-
-        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out float value) ? value : (layerIndex == 0 ? 1f : 0f);
     }
 
     public class ParticleSystem : Component

@@ -26,13 +26,7 @@ namespace UnityEngine
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
 
         /// <summary>The display modes offered. Settable by the host (not in Unity).</summary>
-        public static Resolution[] resolutions { get; set; } =
-        {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1366, height = 768, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1200, refreshRate = 60 },
-        };
+        public static Resolution[] resolutions { get; set; } = new Resolution[0];
 
         /// <summary>The display's current mode. Settable by the host (not in Unity); setting it also sets width and height.</summary>
         public static Resolution currentResolution

@@ -53,33 +53,11 @@ namespace UnityEngine.UI
         {
         }
 
-        private float minimum;
-        private float maximum = 1f;
         private float current;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue
-        {
-            get => minimum;
-            set
-            {
-                minimum = value;
-                Set(current);
-            }
-        }
-
-        public float maxValue
-        {
-            get => maximum;
-            set
-            {
-                maximum = value;
-                Set(current);
-            }
-        }
-
-        /// <summary>Clamped to [minValue, maxValue]; onValueChanged fires when the stored value changes.</summary>
+        /// <summary>Clamped to [0, 1]; onValueChanged fires when the stored value changes.</summary>
         public float value
         {
             get => current;
@@ -88,7 +66,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float clamped = Mathf.Clamp(input, minimum, maximum);
+            float clamped = Mathf.Clamp01(input);
             if (clamped == current)
             {
                 return;

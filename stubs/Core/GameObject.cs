@@ -132,16 +132,6 @@ namespace UnityEngine
         {
             return PlayerLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return PlayerLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -198,18 +188,13 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutine(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutine(this, null, routine);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutine(this, null, null);
 
         public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-
-        public void CancelInvoke() => PlayerLoop.StopInvokes(this);
 
         private IEnumerator InvokeLater(string methodName, float time)
         {
             yield return new WaitForSeconds(time);
             PlayerLoop.Send(this, methodName);
         }
-
-        public static void print(object message) => Console.WriteLine(message);
     }
 }

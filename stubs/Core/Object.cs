@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public int GetInstanceID() => instanceId;
-
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -40,7 +38,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => PlayerLoop.ScheduleDestroy(obj, 0);
         public static void Destroy(Object obj, float t) => PlayerLoop.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -60,9 +60,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
-        public float drag;
-        public float gravityScale;
         [NonSerialized] private Vector2? moveTarget;
 
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
@@ -73,7 +70,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         internal void Step(float dt)
@@ -87,14 +84,12 @@ namespace UnityEngine
             {
                 position += velocity * dt;
             }
-            if (drag > 0) velocity *= 1 / (1 + drag * dt);
         }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
@@ -128,7 +123,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(Names, layerName);
-        public static string LayerToName(int layer) => Names[layer] ?? "";
 
         public static int GetMask(params string[] layerNames)
         {
@@ -144,7 +138,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        private static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         public const int DefaultRaycastLayers = ~4;
@@ -153,15 +146,6 @@ namespace UnityEngine
         {
             contacts.Clear();
         }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignoredLayers.Add(key);
-            else ignoredLayers.Remove(key);
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         private static List<Collider2D> Live()
         {
@@ -271,7 +255,6 @@ namespace UnityEngine
                     Rigidbody2D ra = a.attachedRigidbody;
                     Rigidbody2D rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || ra == rb) continue;
-                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (Overlaps(a, b)) now.Add((a, b));
                 }
             }
@@ -298,8 +281,8 @@ namespace UnityEngine
             }
             else
             {
-                PlayerLoop.SendToObject(a.gameObject, "OnCollision" + phase, new Collision2D { collider = b, otherCollider = a });
-                if (a != null && b != null) PlayerLoop.SendToObject(b.gameObject, "OnCollision" + phase, new Collision2D { collider = a, otherCollider = b });
+                PlayerLoop.SendToObject(a.gameObject, "OnCollision" + phase, new Collision2D { collider = b });
+                if (a != null && b != null) PlayerLoop.SendToObject(b.gameObject, "OnCollision" + phase, new Collision2D { collider = a });
             }
         }
     }

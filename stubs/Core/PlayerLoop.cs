@@ -44,9 +44,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The root objects, in hierarchy order.</summary>
-        public static IReadOnlyList<GameObject> Roots => roots;
-
         /// <summary>Destroys everything, keeps nothing across loads, and sets the clock back: a fresh start.</summary>
         public static void Reset()
         {
@@ -58,8 +55,6 @@ namespace UnityEngine
             fixedAccumulator = 0;
             Time.timeScale = 1;
             Time.time = 0;
-            Time.unscaledTime = 0;
-            Time.fixedTime = 0;
             Time.frameCount = 0;
             Physics2D.Reset();
         }
@@ -93,8 +88,6 @@ namespace UnityEngine
                 LoadScene(name);
             }
             InputSystem.InputFeed.BeginFrame();
-            Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             float scaled = dt * Time.timeScale;
             Time.deltaTime = scaled;
             Time.time += scaled;
@@ -112,7 +105,6 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 SendAll("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 ResumeCoroutines(c => c.wait is WaitForFixedUpdate);
@@ -307,12 +299,6 @@ namespace UnityEngine
             {
                 if ((routine == null && enumerator == null) || c == routine || c.root == enumerator) c.done = true;
             }
-            coroutines.RemoveAll(c => c.done);
-        }
-
-        internal static void StopInvokes(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && c.root.GetType().Name.Contains("InvokeLater"))) c.done = true;
             coroutines.RemoveAll(c => c.done);
         }
 
