@@ -146,13 +146,17 @@ namespace GameTests
         [Fact]
         public void Job04_DoubleXpUpgradeDoublesTheDrop()
         {
-            using var p = new Play("stage", () => PlayerPrefs.SetInt("Upgrade_DoubleXpUpgrade", 1));
-            EnemyBehaviour e = Spawn(p, 0, At(4, 3));
-            int level = (int)Kit.GetField(e, "level");
-            Kit.Set(e, "currentHealth", 0f);
-            p.Do("frames 2");
-            int xp = Object.FindObjectOfType<Xp>().XpGain;
-            Assert.InRange(xp, level * 16 * 0.9f - 1, level * 16 * 1.1f + 1);
+            foreach (var (scene, index, perLevel) in new[] { ("stage", 0, 8), ("stage", 1, 9), ("boss", -1, 8) })
+            {
+                using var p = new Play(scene, () => PlayerPrefs.SetInt("Upgrade_DoubleXpUpgrade", 1));
+                EnemyBehaviour e = index < 0 ? Object.FindObjectOfType<EnemyBossBehaviour>() : Spawn(p, index, At(4, 3), index == 1 ? EnemyType.Witch : null);
+                p.Do("frames 2");
+                int level = (int)Kit.GetField(e, "level");
+                Kit.Set(e, "currentHealth", 0f);
+                p.Do("frames 2");
+                int xp = Object.FindObjectOfType<Xp>().XpGain;
+                Assert.InRange(xp, level * perLevel * 2 * 0.9f - 1, level * perLevel * 2 * 1.1f + 1);
+            }
         }
 
         [Fact]
