@@ -96,26 +96,18 @@ namespace GameTests
         [Fact]
         public void Job18_ScreenSettings()
         {
-            try
-            {
-                using var p = new Play("MainMenu");
-                p.Do("click Options\nframes 1");
-                Assert.Contains("dropdown Resolution: 2 1920x1080 60Hz", p.Screen());
-                string[] modes = p.Find<TMP_Dropdown>("Resolution").options.Select(o => o.text).ToArray();
-                Assert.Equal(new[] { "1280x720 60Hz", "1600x900 60Hz", "1920x1080 60Hz" }, modes);
-                p.Do("choose Resolution 0\nchoose ScreenMode 1\nchoose VSync 0");
-                Assert.Equal(1920, Screen.width);
-                p.Do("click Apply");
-                Assert.Equal((1280, 720), (Screen.width, Screen.height));
-                Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
-                Assert.False(Screen.fullScreen);
-                Assert.Equal(0, QualitySettings.vSyncCount);
-            }
-            finally
-            {
-                Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
-                QualitySettings.vSyncCount = 1;
-            }
+            using var p = new Play("MainMenu");
+            p.Do("click Options\nframes 1");
+            Assert.Contains("dropdown Resolution: 2 1920x1080 60Hz", p.Screen());
+            string[] modes = p.Find<TMP_Dropdown>("Resolution").options.Select(o => o.text).ToArray();
+            Assert.Equal(new[] { "1280x720 60Hz", "1600x900 60Hz", "1920x1080 60Hz" }, modes);
+            p.Do("choose Resolution 0\nchoose ScreenMode 1\nchoose VSync 0");
+            Assert.Equal(1920, Screen.width);
+            p.Do("click Apply");
+            Assert.Equal((1280, 720), (Screen.width, Screen.height));
+            Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
+            Assert.False(Screen.fullScreen);
+            Assert.Equal(0, QualitySettings.vSyncCount);
         }
 
         [Fact]
@@ -146,29 +138,20 @@ namespace GameTests
         public void Buttons_OpenUrlResetSavesAndExit()
         {
             using var p = new Play("MainMenu", () => PlayerPrefs.SetInt("StartGame", 1));
-            try
-            {
-                p.Do("click Credits\nclick Website");
-                Assert.Equal("https://example.com/credits", Application.LastOpenedURL);
-                p.Do("click CreditsBack\nclick Options\nframes 1\nclick ResetSaves");
-                Assert.Equal(0, PlayerPrefs.GetInt("StartGame"));
-                Assert.False(Application.QuitRequested);
-                p.Do("click OptionsBack\nclick Exit");
-                Assert.True(Application.QuitRequested);
-            }
-            finally
-            {
-                Application.QuitRequested = false;
-                Application.LastOpenedURL = null;
-            }
+            p.Do("click Credits\nclick Website");
+            Assert.Equal("https://example.com/credits", Application.LastOpenedURL);
+            p.Do("click CreditsBack\nclick Options\nframes 1\nclick ResetSaves");
+            Assert.Equal(0, PlayerPrefs.GetInt("StartGame"));
+            Assert.False(Application.QuitRequested);
+            p.Do("click OptionsBack\nclick Exit");
+            Assert.True(Application.QuitRequested);
         }
 
         [Fact]
         public void Job22_DropdownSample()
         {
             using var p = new Play("MainMenu");
-            p.Do("click DropdownSample\nframes 1\nclick ShowValues");
-            Assert.Equal("Error: Please make a selection", p.Find<TextMeshProUGUI>("SampleText").text);
+            Assert.Contains("text SampleText: Error: Please make a selection", p.Do("click DropdownSample\nframes 1\nclick ShowValues\nscreen"));
             p.Do("choose DropdownWithoutPlaceholder 2\nchoose DropdownWithPlaceholder 1\nclick ShowValues");
             Assert.Contains("text SampleText: Selected values:\\n2 - 1", p.Screen());
         }
