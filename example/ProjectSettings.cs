@@ -4,7 +4,7 @@ using UnityEngine.Localization.Settings;
 
 namespace Example
 {
-    /// <summary>The project's settings as Unity keeps them (layers, locales, the display), and the display as a fresh start finds it.</summary>
+    /// <summary>The project's settings as Unity keeps them (layers, the layer collision matrix, locales, the display), and the display as a fresh start finds it.</summary>
     public static class ProjectSettings
     {
         public static readonly string[] Layers =
@@ -19,6 +19,7 @@ namespace Example
             {
                 LayerMask.Names[i] = Layers[i];
             }
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Invulnerable"), LayerMask.NameToLayer("Bullet"));
             LocalizationSettings.AvailableLocaleCodes = new List<string> { "en", "pt", "es", "ja" };
             Screen.resolutions = new[]
             {

@@ -87,6 +87,11 @@ namespace GameTests
         public void Job06_MoveAndRoll()
         {
             using var p = new Play("stage");
+            Kit.Set(Player.GetComponent<UpgradeController>(), "dodgechance", 0);
+            float full = Player.GetCurrentHealth();
+            EnemyBullet shot = ObjectPool.Instance.GetPooledObject().GetComponent<EnemyBullet>();
+            shot.SetAttack(Player.GetDefense() + 10);
+            shot.transform.position = new Vector3(2, 0);
             p.Do("frames 5\nhold d\nframes 12");
             Assert.Equal(1f, Player.transform.position.x, 1);
             p.Do("press space");
@@ -95,13 +100,17 @@ namespace GameTests
             Assert.Equal(3f, Player.transform.position.x, 1);
             p.Do("frames 30\nrelease d\nframes 1");
             Assert.Equal(3, Player.gameObject.layer);
+            Assert.Equal(full, Player.GetCurrentHealth());
             float x = Player.transform.position.x;
             p.Do("press space\nframes 10");
             Assert.Equal(3, Player.gameObject.layer);
             Assert.Equal(x, Player.transform.position.x);
+            shot.Initialize(Vector3.right, 3);
+            p.Do("frames 120");
+            Assert.Equal(full - 10, Player.GetCurrentHealth());
         }
 
-        [Fact]
+[Fact]
         public void Job07_AimShootReloadAutoShooter()
         {
             using var p = new Play("stage");

@@ -58,6 +58,12 @@ namespace GameTests
             Assert.True(Vector3.Distance(e.transform.position, Player.transform.position) < far);
             p.Do("frames 480");
             Assert.True(Player.GetCurrentHealth() < Player.GetHealth());
+            Kit.Set(Player, "defense", 1000f);
+            p.Do("frames 720");
+            Assert.Same(e, Assert.Single(Enemies));
+            Kit.Set(e, "currentHealth", 0f);
+            p.Do("frames 930");
+            Assert.NotEmpty(Enemies);
         }
 
         [Fact]
@@ -91,9 +97,15 @@ namespace GameTests
             p.Do(Aim(e.transform.position) + "\nhold leftButton\nframes 240\nrelease leftButton");
             Assert.True(e == null);
             Assert.Equal(1, (int)Kit.GetField(ScoreManager.Instance, "kills"));
-            Assert.True((int)Kit.GetField(ScoreManager.Instance, "points") > 0);
+            int points = (int)Kit.GetField(ScoreManager.Instance, "points");
+            Assert.True(points > 0);
             Assert.Equal(1, Count("Xp(Clone)"));
             Assert.Contains("enemy hit", p.Screen());
+            EnemyBehaviour witch = Spawn(p, 1, At(4, 3), EnemyType.Witch);
+            Kit.Set(witch, "currentHealth", 0f);
+            p.Do("frames 2");
+            Assert.Equal(2, (int)Kit.GetField(ScoreManager.Instance, "kills"));
+            Assert.Equal(points + 15, (int)Kit.GetField(ScoreManager.Instance, "points"));
         }
 
         [Fact]
@@ -254,19 +266,23 @@ namespace GameTests
         }
 
         [Fact]
-        public void CageNpc_DialogueGivesRewardAndGunBack()
+        public void CageNpc_DialogueGivesRewardAndGunBack_OnAnyFrame()
         {
-            using var p = new Play("stage");
-            Weapon gun = Player.GetComponentInChildren<Weapon>();
-            NpcController npc = Object.FindObjectsOfType<NpcController>().OrderBy(n => Vector3.Distance(n.transform.position, At(2.5f, 2.5f))).First();
-            p.Do(Walk("w d", 3.2f) + "\nframes 2");
-            Assert.False(gun.CanUseGun);
-            Assert.Contains("text NpcText: T", p.Screen());
-            p.Do("press e\nclick NpcNext\nframes 2");
-            Assert.True(npc == null);
-            Assert.True(gun.CanUseGun);
-            Assert.True(Player.GetSpeed() > 0);
-            Assert.Equal(1, Count("Coin(Clone)") + Count("Potion(Clone)") + (HudManager.Instance.CoinsUpdadeText.text == "5" ? 1 : 0));
+            foreach (int wait in Enumerable.Range(0, 6))
+            {
+                using var p = new Play("stage");
+                Weapon gun = Player.GetComponentInChildren<Weapon>();
+                NpcController npc = Object.FindObjectsOfType<NpcController>().OrderBy(n => Vector3.Distance(n.transform.position, At(2.5f, 2.5f))).First();
+                p.Do(Walk("w d", 3.2f) + "\nframes " + (2 + wait));
+                Assert.False(gun.CanUseGun);
+                Assert.Contains("text NpcText: T", p.Screen());
+                p.Do("press e\nclick NpcNext\nframes 2");
+                Assert.True(npc == null);
+                Assert.True(gun.CanUseGun);
+                Assert.True(Player.GetSpeed() > 0);
+                Assert.False(Player.GetComponent<UpgradeController>().IsTimePaused);
+                Assert.Equal(1, Count("Coin(Clone)") + Count("Potion(Clone)") + (HudManager.Instance.CoinsUpdadeText.text == "5" ? 1 : 0));
+            }
         }
 
         [Fact]

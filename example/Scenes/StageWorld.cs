@@ -42,7 +42,7 @@ namespace Example
             GameObject boom = Kit.Prefab("Explosion");
             boom.AddComponent<SpriteRenderer>().sprite = Kit.Sprite("explosion");
             EnemySO[] types = System.Enum.GetValues(typeof(EnemyType)).Cast<EnemyType>().Select(t => Foe(t.ToString(), 40, 0.8f, 14, 2, 30, t)).ToArray();
-            GameObject special = Enemy<EnemySpecialBehaviour>("Special", shatter, xp, "enemySO", types, "explosionPrefab", boom, "poisonSpellPrefab", spell);
+            GameObject special = Enemy<EnemySpecialBehaviour>("Special", shatter, xp, "enemySO", types, "bounty", 30f, "explosionPrefab", boom, "poisonSpellPrefab", spell);
 
             GameObject npc = Npc(coin, potion);
             GameObject cage = Kit.Prefab("Cage");
@@ -119,7 +119,8 @@ namespace Example
                 "anim", Kit.Anim(name.ToLower()), "enemyType", type);
         }
 
-        /// <summary>An enemy prefab (tag and layer Enemy, body, sprite, animator, health bar and level text, blood) with its behaviour.</summary>
+        /// <summary>An enemy prefab (tag and layer Enemy, body, sprite, animator, health bar and level text, blood) with its behaviour;
+        /// like an editor prefab it holds a health above 0 until its Start sets the real one.</summary>
         private static GameObject Enemy<T>(string name, GameObject shatter, GameObject xp, params object[] fields) where T : EnemyBehaviour
         {
             GameObject go = Body(Kit.Prefab(name), "Enemy", 7, 0.4f, false, true);
@@ -128,6 +129,7 @@ namespace Example
             Transform hud = fields.Contains("healthBar") ? null : Kit.Ui("EnemyHUD", go.transform).transform;
             object[] common =
             {
+                "maxHealth", 10f, "currentHealth", 10f,
                 "anim", Kit.Add<ManagerAnimation>(go, "animator", go.AddComponent<Animator>()), "spriteRenderer", sprite,
                 "bloodParticle", Kit.Obj("Blood", go.transform).AddComponent<ParticleSystem>(),
                 "healthBar", hud ? Kit.Image("EnemyHealth", hud) : null, "levelText", hud ? Kit.Text("EnemyLevel", hud) : null,

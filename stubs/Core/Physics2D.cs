@@ -139,12 +139,21 @@ namespace UnityEngine
     public static class Physics2D
     {
         private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        private static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
         public const int DefaultRaycastLayers = ~4;
 
         internal static void Reset()
         {
             contacts.Clear();
+            ignoredLayers.Clear();
+        }
+
+        /// <summary>The layer collision matrix (project settings): colliders on these two layers make no contacts; queries still see them.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignoredLayers.Add((layer1, layer2));
+            ignoredLayers.Add((layer2, layer1));
         }
 
         private static List<Collider2D> Live()
@@ -254,7 +263,7 @@ namespace UnityEngine
                     Collider2D b = live[j];
                     Rigidbody2D ra = a.attachedRigidbody;
                     Rigidbody2D rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb) continue;
+                    if ((ra == null && rb == null) || ra == rb || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (Overlaps(a, b)) now.Add((a, b));
                 }
             }

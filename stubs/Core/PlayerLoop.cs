@@ -81,6 +81,8 @@ namespace UnityEngine
 
         public static void Frame(float dt)
         {
+            // What the host's input destroyed between frames is gone before this frame's scripts.
+            ProcessDestroys();
             if (pendingScene != null)
             {
                 string name = pendingScene;
