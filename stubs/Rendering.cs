@@ -1,4 +1,6 @@
-// Stand-in for Unity's 2D rendering and animation (UnityEngine): sprites, renderers, materials, Animator and ParticleSystem as plain state holders; nothing is drawn.
+// Stand-in for Unity's 2D rendering and animation (UnityEngine): sprites, renderers, materials, Animator and ParticleSystem as plain state holders
+// whose controller events and particle collisions the host sets; nothing is drawn.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -81,8 +83,24 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Host-facing, not Unity API: what a controller's clips do when one of the animator's parameters is set to value, at
+    /// most once per interval of the animator's own time: send message to the animator's GameObject, as an animation event
+    /// does, or emit one particle from the ParticleSystem of the child named emitFrom.
+    /// </summary>
+    public class ControllerEvent
+    {
+        public string parameter;
+        public object value;
+        public float interval;
+        public string message;
+        public string emitFrom;
+    }
+
     public class RuntimeAnimatorController : Object
     {
+        /// <summary>Host-facing, not Unity API: the events its clips carry.</summary>
+        public List<ControllerEvent> events = new List<ControllerEvent>();
     }
 
     public class Animator : Behaviour
@@ -91,13 +109,61 @@ namespace UnityEngine
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        private readonly Dictionary<ControllerEvent, float> fired = new Dictionary<ControllerEvent, float>();
+        [NonSerialized] private float clock;
+        [NonSerialized] private float clockSynced;
+        private float playSpeed = 1f;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
+
+        public float speed
+        {
+            get => playSpeed;
+            set
+            {
+                Clock();
+                playSpeed = value;
+            }
+        }
+
+        // The animator's own time: game time run at its speed.
+        private float Clock()
+        {
+            clock += (Time.time - clockSynced) * playSpeed;
+            clockSynced = Time.time;
+            return clock;
+        }
+
+        // Runs the controller's events for a parameter just set; none while the animator's time stands still.
+        private void Play(string name, object value)
+        {
+            if (runtimeAnimatorController == null || Time.deltaTime * playSpeed <= 0)
+            {
+                return;
+            }
+            float now = Clock();
+            foreach (ControllerEvent e in runtimeAnimatorController.events)
+            {
+                if (e.parameter != name || !value.Equals(e.value) || (fired.TryGetValue(e, out float at) && now - at < e.interval))
+                {
+                    continue;
+                }
+                fired[e] = now;
+                if (e.emitFrom != null)
+                {
+                    transform.Find(e.emitFrom).GetComponent<ParticleSystem>().Emit(1);
+                }
+                else
+                {
+                    PlayerLoop.SendToObject(gameObject, e.message, null);
+                }
+            }
+        }
 
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
+            Play(name, value);
         }
 
         /// <summary>A trigger is stored as a bool set to true; no state machine consumes it here.</summary>
@@ -114,6 +180,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             integers[name] = value;
+            Play(name, value);
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
@@ -124,7 +191,24 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        /// <summary>Host-set, not Unity API, standing in for the collision module: the layers its particles hit, and how far along the system's right they fly.</summary>
+        public int collidesWith;
+        public float collisionLength;
+
         public bool isPlaying { get; private set; }
+
+        /// <summary>Each particle sends OnParticleCollision, with this system's GameObject, to the first collider on the collision layers within reach.</summary>
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right, collisionLength, collidesWith);
+                if (hit)
+                {
+                    PlayerLoop.SendToObject(hit.collider.gameObject, "OnParticleCollision", gameObject);
+                }
+            }
+        }
 
         public void Play()
         {

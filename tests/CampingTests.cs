@@ -101,10 +101,8 @@ namespace GameTests
         public void Job21_WorldEffects()
         {
             using var p = new Play("camping");
-            p.Do("frames 5");
-            Assert.Equal(0, (int)Kit.GetField(p.Find<FootStep>("Player"), "groundType"));
-            p.Do(ToShop);
-            Assert.Equal(1, (int)Kit.GetField(p.Find<FootStep>("Player"), "groundType"));
+            Assert.Matches(@"sounds: step hard \d, .*step soft", p.Do(ToShop + "\nscreen"));
+            Assert.DoesNotContain("step", p.Do("frames 60\npress escape\nhold d\nframes 60\nrelease d\npress escape\nscreen"));
             Assert.Equal(6f, Camera.main.transform.position.x, 3);
             Assert.Equal(3f, p.Find<Transform>("Mountains").position.x, 3);
             Assert.True(p.Find<SpriteRenderer>("Smoke").material.mainTextureOffset.x > 0.1f);

@@ -70,16 +70,24 @@ namespace GameTests
         [Fact]
         public void Job05_ChooseWeapon()
         {
+            const string AtTheZombie = "frames 300\nmouse 1500 540\nhold leftButton\nframes 1\nrelease leftButton\nscreen";
             using (var p = new Play("stage", () => PlayerPrefs.SetInt("WeaponDataIndex", 1)))
             {
-                Assert.Contains("text MaxBullets: 03", p.Do("frames 2\nmouse 1500 540\nhold leftButton\nframes 1\nrelease leftButton\nscreen"));
+                Assert.Contains("text MaxBullets: 03", p.Do(AtTheZombie));
                 Assert.Equal(3, Count("Bullet(Clone)"));
-                Assert.Contains("text CurrentBullets: 02", p.Do("frames 1\nscreen"));
+                string screen = p.Do("frames 30\nscreen");
+                Assert.Contains("text CurrentBullets: 02", screen);
+                Assert.Contains("image EnemyHealth: none fill 1.00", screen);
             }
             using (var p = new Play("stage", () => PlayerPrefs.SetInt("WeaponDataIndex", 2)))
             {
-                Assert.Contains("text MaxBullets: 30", p.Do("frames 2\nhold leftButton\nframes 1\nrelease leftButton\nscreen"));
-                Assert.Contains("text CurrentBullets: 29", p.Screen());
+                Assert.Contains("text MaxBullets: 30", p.Do(AtTheZombie));
+                string screen = p.Do("frames 2\nscreen");
+                Assert.Contains("text CurrentBullets: 29", screen);
+                Assert.Contains("image EnemyHealth: none fill 0.", screen);
+                Assert.Equal(0, Count("Bullet(Clone)"));
+                p.Do("hold leftButton\nframes 480");
+                Assert.DoesNotContain("Enemy(Clone)", p.Screen());
             }
         }
 

@@ -198,13 +198,12 @@ namespace GameTests
         [Fact]
         public void WeakParticleHit_TakesOneHealth()
         {
-            using var p = new Play("stage");
-            GameObject particles = new GameObject("Particles") { tag = "Bullet" };
-            foreach (EnemyBehaviour e in new[] { Spawn(p, 0, At(4, 3)), Spawn(p, 1, At(-4, 3), EnemyType.Tank) })
+            using var p = new Play("stage", () => PlayerPrefs.SetInt("WeaponDataIndex", 2));
+            foreach (EnemyBehaviour e in new[] { Spawn(p, 0, At(3, 0)), Spawn(p, 1, At(-3, 0), EnemyType.Tank) })
             {
                 Kit.Set(e, "defense", Player.GetAttack() + 5);
                 float before = Health(e);
-                PlayerLoop.Send(e, "OnParticleCollision", particles);
+                p.Do(Aim(e.transform.position) + "\nhold leftButton\nframes 20\nrelease leftButton");
                 Assert.Equal(before - 1, Health(e));
             }
         }
@@ -289,11 +288,8 @@ namespace GameTests
         public void Job21_WorldEffects()
         {
             using var p = new Play("stage");
-            FootStep steps = Player.GetComponent<FootStep>();
-            p.Do(Walk("d", 3));
-            Assert.Equal(1, (int)Kit.GetField(steps, "groundType"));
-            p.Do(Walk("a", 3));
-            Assert.Equal(0, (int)Kit.GetField(steps, "groundType"));
+            Assert.Matches("sounds: step hard, .*step soft", p.Do(Walk("d", 3) + "\nscreen"));
+            Assert.DoesNotContain("step", p.Do("frames 60\nscreen"));
             Animator[] walls = p.Find<SpawnerRandomizeAnimator>("Walls").GetComponentsInChildren<Animator>();
             Assert.Equal(4, walls.Length);
             Assert.Single(walls.Select(a => a.runtimeAnimatorController).Distinct());

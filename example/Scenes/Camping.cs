@@ -37,10 +37,10 @@ namespace Example
             player.AddComponent<Rigidbody2D>();
             player.AddComponent<SpriteRenderer>().sprite = Kit.Sprite("player");
             player.AddComponent<AudioSource>();
-            Animator animator = Kit.Add<Animator>(player, "runtimeAnimatorController", Kit.Anim("player"));
+            Animator animator = Kit.Add<Animator>(player, "runtimeAnimatorController", PlayerAnim());
             ManagerAnimation anim = Kit.Add<ManagerAnimation>(player, "animator", animator);
-            Kit.Add<FootStep>(player, "clipsStepHard", new[] { Kit.Clip("step stone 1"), Kit.Clip("step stone 2") },
-                "clipsStepSoft", new[] { Kit.Clip("step sand 1"), Kit.Clip("step sand 2") });
+            Kit.Add<FootStep>(player, "clipsStepHard", new[] { Kit.Clip("step hard 1"), Kit.Clip("step hard 2") },
+                "clipsStepSoft", new[] { Kit.Clip("step soft 1"), Kit.Clip("step soft 2") });
             Kit.Add<PlayerBehaviour>(player, "maxHealth", 90f, "speed", 50f, "anim", anim);
         }
 

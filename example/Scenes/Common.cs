@@ -30,6 +30,12 @@ namespace Example
             return menu;
         }
 
+        /// <summary>The player's controller: its walk clip calls FootStep.Step at most every 0.35 s while isMove is set.</summary>
+        private static RuntimeAnimatorController PlayerAnim()
+        {
+            return Kit.Anim("player", new ControllerEvent { parameter = "isMove", value = true, interval = 0.35f, message = "Step" });
+        }
+
         private static AudioSource Source(GameObject parent, string name, string clip)
         {
             AudioSource source = Kit.Obj(name, parent.transform).AddComponent<AudioSource>();

@@ -42,7 +42,7 @@ namespace Example
             go.AddComponent<CircleCollider2D>().radius = 0.3f;
             SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
             sprite.sprite = Kit.Sprite("cowboy");
-            ManagerAnimation anim = Kit.Add<ManagerAnimation>(go, "animator", go.AddComponent<Animator>());
+            ManagerAnimation anim = Kit.Add<ManagerAnimation>(go, "animator", Kit.Add<Animator>(go, "runtimeAnimatorController", PlayerAnim()));
             List<Transform> points = new List<Transform>();
             foreach (Vector2 v in new[] { new Vector2(-1, 1), new Vector2(1, 1), new Vector2(-1, -1), new Vector2(1, -1) })
             {
@@ -62,7 +62,8 @@ namespace Example
             return go;
         }
 
-        /// <summary>The Gun prefab: Weapon with its muzzle, bullet (fragment and fire prefabs) and the three WeaponSOs in WeaponSelector order.</summary>
+        /// <summary>The Gun prefab: Weapon with its muzzle, bullet (fragment and fire prefabs), the three WeaponSOs in WeaponSelector order,
+        /// and the submachine gun's particle stream, which its controller emits on each shot.</summary>
         private static GameObject StageGun()
         {
             GameObject fragment = StageShot("Fragment", "fragment", false, "spd", 6f, "TimerBullet", 0.5f, "isFraction", true);
@@ -78,6 +79,9 @@ namespace Example
             SpriteRenderer sprite = gun.AddComponent<SpriteRenderer>();
             sprite.sprite = Kit.Sprite("gun");
             Transform muzzle = Kit.Obj("Muzzle", gun.transform, 0.5f, 0).transform;
+            ParticleSystem spray = Kit.Add<ParticleSystem>(Kit.Obj("Spray", gun.transform, 0.5f, 0), "collidesWith", 1 << 7 | WallMask, "collisionLength", 8f);
+            spray.tag = "Bullet";
+            data[2].anim.events.Add(new ControllerEvent { parameter = "transition", value = 1, emitFrom = spray.name });
             Kit.Add<Weapon>(gun, "muzzle", muzzle, "bullet", bullet, "sprite", sprite, "weaponData", data,
                 "anim", Kit.Add<ManagerAnimation>(gun, "animator", gun.AddComponent<Animator>()));
             return gun;
