@@ -104,6 +104,8 @@ namespace Example
 
         private static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+        private static string N(float v) => v.ToString("0.00", CultureInfo.InvariantCulture);
+
         public static GameObject Find(string name)
         {
             return PlayerLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
@@ -145,7 +147,15 @@ namespace Example
         public string ScreenText()
         {
             StringWriter w = new StringWriter(CultureInfo.InvariantCulture);
-            w.WriteLine($"scene {SceneManager.GetActiveScene().name} t={Time.time.ToString("0.00", CultureInfo.InvariantCulture)}");
+            w.WriteLine($"scene {SceneManager.GetActiveScene().name} t={N(Time.time)}");
+            Vector3 view = Camera.main == null ? Vector3.zero : Camera.main.transform.position;
+            Vector2 pointer = Mouse.current.position.ReadValue();
+            w.WriteLine($"camera at {N(view.x)},{N(view.y)}");
+            w.WriteLine($"pointer {pointer.x.ToString("0", CultureInfo.InvariantCulture)},{pointer.y.ToString("0", CultureInfo.InvariantCulture)}");
+            GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+            if (selected != null) w.WriteLine("selected " + selected.name);
+            if (Application.LastOpenedURL != null) w.WriteLine("opened " + Application.LastOpenedURL);
+            Application.LastOpenedURL = null;
             foreach (GameObject g in PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy))
             {
                 foreach (Component c in g.GetComponents<Component>())
@@ -156,7 +166,7 @@ namespace Example
                             w.WriteLine($"text {g.name}: {t.text?.Replace("\n", "\\n")}");
                             break;
                         case Image i when i.enabled:
-                            w.WriteLine($"image {g.name}: {(i.sprite == null ? "none" : i.sprite.name)} fill {i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}");
+                            w.WriteLine($"image {g.name}: {(i.sprite == null ? "none" : i.sprite.name)} fill {N(i.fillAmount)}");
                             break;
                         case Button b:
                             w.WriteLine($"button {g.name}{(b.interactable ? "" : " (not interactable)")}");
@@ -169,7 +179,11 @@ namespace Example
                             break;
                         case SpriteRenderer r when r.enabled:
                             Vector3 p = g.transform.position;
-                            w.WriteLine($"sprite {g.name} at {p.x.ToString("0.00", CultureInfo.InvariantCulture)},{p.y.ToString("0.00", CultureInfo.InvariantCulture)}");
+                            Animator a = g.GetComponent<Animator>();
+                            Vector2 offset = r.material.mainTextureOffset;
+                            w.WriteLine($"sprite {g.name} at {N(p.x)},{N(p.y)}"
+                                + (a == null ? "" : $" animator {(a.runtimeAnimatorController == null ? "none" : a.runtimeAnimatorController.name)} speed {N(a.speed)}")
+                                + (offset == Vector2.zero ? "" : $" offset {N(offset.x)},{N(offset.y)}"));
                             break;
                     }
                 }

@@ -140,6 +140,7 @@ namespace UnityEngine.InputSystem
         public KeyControl sKey => Key("s");
         public KeyControl wKey => Key("w");
         public KeyControl spaceKey => Key("space");
+        public KeyControl enterKey => Key("enter");
         public KeyControl escapeKey => Key("escape");
         public KeyControl upArrowKey => Key("upArrow");
         public KeyControl downArrowKey => Key("downArrow");

@@ -101,16 +101,15 @@ namespace GameTests
         public void Job21_WorldEffects()
         {
             using var p = new Play("camping");
-            Assert.Matches(@"sounds: step hard \d, .*step soft", p.Do(ToShop + "\nscreen"));
+            Assert.Contains("pointer 250,0", p.Do("stick right 1 0\nframes 10\nstick right 0 0\nscreen"));
+            string screen = p.Do(ToShop + "\nscreen");
+            Assert.Matches(@"sounds: step hard \d, .*step soft", screen);
+            Assert.Contains("camera at 6.00,0.00", screen);
+            Assert.Contains("sprite Mountains at 3.00,4.00", screen);
+            Assert.Matches(@"sprite Smoke at -2.00,-1.50 offset 0\.1\d,0.00", screen);
+            Assert.Equal(3, Regex.Matches(screen, @"sprite Tree\d at \S+ animator tree (sway|still) speed 1.00").Count);
+            Assert.All(new[] { "Tree1", "Tree2", "Tree3" }, t => Assert.Contains(p.Find<SpriteRenderer>(t).sprite.name, new[] { "pine", "oak", "birch" }));
             Assert.DoesNotContain("step", p.Do("frames 60\npress escape\nhold d\nframes 60\nrelease d\npress escape\nscreen"));
-            Assert.Equal(6f, Camera.main.transform.position.x, 3);
-            Assert.Equal(3f, p.Find<Transform>("Mountains").position.x, 3);
-            Assert.True(p.Find<SpriteRenderer>("Smoke").material.mainTextureOffset.x > 0.1f);
-            foreach (string tree in new[] { "Tree1", "Tree2", "Tree3" })
-            {
-                Assert.StartsWith("tree ", p.Find<Animator>(tree).runtimeAnimatorController.name);
-                Assert.Contains(p.Find<SpriteRenderer>(tree).sprite.name, new[] { "pine", "oak", "birch" });
-            }
         }
 
         [Fact]

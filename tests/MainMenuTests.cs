@@ -2,8 +2,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityEngine.EventSystems;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -11,8 +9,6 @@ namespace GameTests
 {
     public class MainMenuTests
     {
-        private static string Selected() => EventSystem.current.currentSelectedGameObject?.name;
-
         [Fact]
         public void Job01_NewGameAndContinue()
         {
@@ -114,32 +110,27 @@ namespace GameTests
         public void Job20_MenusFocusAndGamepad()
         {
             using var p = new Play("MainMenu");
-            Assert.Equal("NewGame", Selected());
-            p.Do("click Options");
-            Assert.Equal("Apply", Selected());
-            string screen = p.Screen();
+            Assert.Contains("selected NewGame", p.Screen());
+            Assert.Contains("selected Options", p.Do("stick left 0 -1\nframes 5\nstick left 0 0\nframes 1\nscreen"));
+            string screen = p.Do("press buttonSouth\nscreen");
+            Assert.Contains("selected Apply", screen);
             Assert.Contains("button OptionsBack", screen);
             Assert.DoesNotContain("button NewGame", screen);
             Assert.Contains("sounds: click", screen);
-            p.Do("click OptionsBack");
-            Assert.Equal("Options", Selected());
-            p.Do("click Credits");
-            Assert.Equal("CreditsBack", Selected());
-            p.Do("click CreditsBack");
-            Assert.Equal("Credits", Selected());
-            p.Do("mouse 100 100\nstick right 1 0\nframes 10");
-            Assert.True(Mouse.current.position.ReadValue().x > 300);
-            Assert.Contains("image GamePadHUD: gamepad", p.Screen());
-            p.Do("stick right 0 0\nhold w\nframes 1");
+            Assert.Contains("image GamePadHUD: gamepad", screen);
+            Assert.Contains("selected VSync", p.Do("frames 1\npress upArrow\nscreen"));
             Assert.Contains("image GamePadHUD: keyboard", p.Screen());
+            Assert.Contains("selected Options", p.Do("click OptionsBack\nscreen"));
+            Assert.Contains("selected CreditsBack", p.Do("click Credits\nscreen"));
+            Assert.Contains("selected Credits", p.Do("click CreditsBack\nscreen"));
         }
 
         [Fact]
         public void Buttons_OpenUrlResetSavesAndExit()
         {
             using var p = new Play("MainMenu", () => PlayerPrefs.SetInt("StartGame", 1));
-            p.Do("click Credits\nclick Website");
-            Assert.Equal("https://example.com/credits", Application.LastOpenedURL);
+            Assert.Contains("opened https://example.com/credits", p.Do("click Credits\nclick Website\nscreen"));
+            Assert.DoesNotContain("opened", p.Screen());
             p.Do("click CreditsBack\nclick Options\nframes 1\nclick ResetSaves");
             Assert.Equal(0, PlayerPrefs.GetInt("StartGame"));
             Assert.False(Application.QuitRequested);

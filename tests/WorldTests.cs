@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Example;
 using TMPro;
 using UnityEngine;
@@ -290,15 +291,13 @@ namespace GameTests
             using var p = new Play("stage");
             Assert.Matches("sounds: step hard, .*step soft", p.Do(Walk("d", 3) + "\nscreen"));
             Assert.DoesNotContain("step", p.Do("frames 60\nscreen"));
-            Animator[] walls = p.Find<SpawnerRandomizeAnimator>("Walls").GetComponentsInChildren<Animator>();
+            string[] walls = Regex.Matches(p.Screen(), @"sprite Wall at \S+ animator (wall \w+) speed 1.00").Select(m => m.Groups[1].Value).ToArray();
             Assert.Equal(4, walls.Length);
-            Assert.Single(walls.Select(a => a.runtimeAnimatorController).Distinct());
-            Assert.NotNull(walls[0].runtimeAnimatorController);
-            Animator box = p.Find<Animator>("WoodenBox");
-            p.Do("press escape");
-            Assert.Equal(0f, box.speed);
-            p.Do("press escape");
-            Assert.Equal(1f, box.speed);
+            Assert.Single(walls.Distinct());
+            string paused = p.Do("press escape\nscreen");
+            Assert.Equal(4, Regex.Matches(paused, @"sprite Wall at \S+ animator wall \w+ speed 0.00").Count);
+            Assert.Contains("sprite WoodenBox at -2.50,0.00 animator none speed 0.00", paused);
+            Assert.Contains("sprite WoodenBox at -2.50,0.00 animator none speed 1.00", p.Do("press escape\nscreen"));
         }
     }
 }

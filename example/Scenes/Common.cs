@@ -17,6 +17,7 @@ namespace Example
             Kit.Obj("SceneLoader").AddComponent<SceneLoader>();
             Kit.Obj("LocalizationManager").AddComponent<LocalizationManager>();
             Kit.Obj("GlobalAimManager").AddComponent<GlobalAimManager>();
+            Kit.Obj("GamepadCursor").AddComponent<GamepadCursor>();
             GameObject sound = Kit.Obj("ManagerSound");
             Kit.Add<ManagerSound>(sound,
                 "musicSource", Source(sound, "Music", "music"),

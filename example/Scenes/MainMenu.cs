@@ -10,7 +10,7 @@ namespace Example
     {
         private static AudioMixer mixer;
 
-        /// <summary>The title screen: main buttons, options, credits, the dropdown sample, gamepad cursor and HUD icon.</summary>
+        /// <summary>The title screen: main buttons, options, credits, the dropdown sample and the gamepad HUD icon.</summary>
         private static void MainMenu()
         {
             Managers();
@@ -64,7 +64,6 @@ namespace Example
 
             Image icon = Kit.Image("GamePadHUD", canvas.transform, Kit.Sprite("keyboard"));
             Kit.Add<GamePadHUD>(icon.gameObject, "myImage", icon, "GamepadSprite", Kit.Sprite("gamepad"), "keyBoardSprite", icon.sprite);
-            Kit.Obj("GamepadCursor").AddComponent<GamepadCursor>();
             Kit.Set(main, "NewGameButton", newGame, "continueButton", resume, "cretidsButton", openCredits,
                 "applyCretidsButton", creditsBack, "optionsButton", openOptions, "applyButton", apply, "newGameButton", newGame);
             options.SetActive(false);

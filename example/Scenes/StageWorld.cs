@@ -181,7 +181,7 @@ namespace Example
             Body(Kit.Obj(name, null, x, y), "Contemptible", layer, 0, true, false).GetComponent<BoxCollider2D>().size = new Vector2(width, 24);
         }
 
-        /// <summary>Four walls on the Wall layer whose animator SpawnerRandomizeAnimator picks.</summary>
+        /// <summary>Four walls on the Wall layer whose animator SpawnerRandomizeAnimator picks and ManagerAnimation freezes in a pause.</summary>
         private static void Walls(Vector3 p, float w, float h)
         {
             GameObject walls = Kit.Obj("Walls", null, p.x, p.y);
@@ -190,7 +190,7 @@ namespace Example
             {
                 GameObject wall = Kit.Sprite("Wall", walls.transform, v[0], v[1], "wall").gameObject;
                 Body(wall, "Untagged", 10, 0, false, false).GetComponent<BoxCollider2D>().size = new Vector2(v[2], v[3]);
-                wall.AddComponent<Animator>();
+                Kit.Add<ManagerAnimation>(wall, "animator", wall.AddComponent<Animator>());
                 list.Add(wall);
             }
             Kit.Add<SpawnerRandomizeAnimator>(walls, "wall", list, "controller", new[] { Kit.Anim("wall wood"), Kit.Anim("wall stone"), Kit.Anim("wall adobe") });
