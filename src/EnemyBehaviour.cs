@@ -450,10 +450,11 @@ public class EnemyBehaviour : Character
 
     IEnumerator ReverseCoroutine()
     {
-        // Negating twice restores the sign after 3 seconds.
+        // After 3 seconds the start speed is back, whatever paralysis, recoil or contact set
+        // meanwhile.
         speed *= -1f;
         yield return new WaitForSeconds(3f);
-        speed *= -1f;
+        speed = initialSpeed;
     }
 
     /// <summary>

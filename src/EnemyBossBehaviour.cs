@@ -81,8 +81,8 @@ public class EnemyBossBehaviour : EnemyBehaviour
         {
             UpdateBossBehaviour();
             Death();
-            myHUD.SetActive(!GameManager.Instance.IsPause);
         }
+        myHUD.SetActive(!GameManager.Instance.IsPause);
 
         UpdateBossHud();
     }
@@ -120,6 +120,7 @@ public class EnemyBossBehaviour : EnemyBehaviour
             attack = Mathf.RoundToInt(currentEnemySO.attack * attackMultiplier);
             defense = Mathf.RoundToInt(currentEnemySO.defense * defenseMultiplier);
             maxHealth = Mathf.RoundToInt(currentEnemySO.health * healthMultiplier);
+            currentHealth = maxHealth;
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the witch's poison spell; touching the player triggers the area effect through the
-/// caster that fired it.
+/// caster that fired it, while she lives.
 /// </summary>
 public class EnemyProjectile : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class EnemyProjectile : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.CompareTag("Player"))
+        if (collision.CompareTag("Player") && caster != null)
         {
             caster.ActivatePoisonEffect(transform.position, gameObject);
         }

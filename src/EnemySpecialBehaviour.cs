@@ -178,6 +178,8 @@ public class EnemySpecialBehaviour : EnemyBehaviour
         GameObject poisonSpell = Instantiate(poisonSpellPrefab, transform.position, Quaternion.identity);
         poisonSpell.GetComponent<Rigidbody2D>().velocity = direction * spellSpeed;
         poisonSpell.GetComponent<EnemyProjectile>().SetCaster(this);
+        // Removed even if the witch dies before her coroutine opens the area.
+        Destroy(poisonSpell, maxSpellDuration + poisonDuration);
         StartCoroutine(ActivatePoisonArea(poisonSpell));
     }
 
@@ -186,7 +188,7 @@ public class EnemySpecialBehaviour : EnemyBehaviour
         float elapsedTime = 0f;
         bool areaActivated = false;
 
-        while (elapsedTime < maxSpellDuration)
+        while (elapsedTime < maxSpellDuration && poisonSpell != null)
         {
             elapsedTime += Time.deltaTime;
 
@@ -201,7 +203,7 @@ public class EnemySpecialBehaviour : EnemyBehaviour
 
             yield return null;
         }
-        if (!areaActivated)
+        if (!areaActivated && poisonSpell != null)
         {
 
             ActivatePoisonEffect(poisonSpell.transform.position, poisonSpell);
@@ -209,11 +211,12 @@ public class EnemySpecialBehaviour : EnemyBehaviour
     }
 
     /// <summary>
-    /// Can run both from the projectile's trigger and from the coroutine above, so a single spell
-    /// may open its area twice.
+    /// Can run both from the projectile's trigger and from the coroutine above; a spell whose area
+    /// is already open is left as it is.
     /// </summary>
     public void ActivatePoisonEffect(Vector3 position, GameObject poisonSpell)
     {
+        if (poisonSpell.GetComponent<ManagerAnimation>().Animator.GetBool("area")) return;
 
         poisonSpell.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         poisonSpell.GetComponent<ManagerAnimation>().SetBool("area", true);

@@ -27,11 +27,7 @@ public class SpawnerController : MonoBehaviour
 
     private float initialSpawnDelay = 4f;
     private float spawnDelayTimer = 40f;
-    /// <summary>
-    /// Static, so every spawner shares and advances one timer. With two active spawners it grows
-    /// twice as fast and a reset by one resets it for all.
-    /// </summary>
-    private static float additionalSpawnTimer = 0f;
+    private float additionalSpawnTimer = 0f;
     private float specialEnemySpawnTimer = 0f;
     private bool initialSpawnDone = false;
     private bool playerInRange = false;

@@ -166,6 +166,8 @@ namespace UnityEngine
             Play(name, value);
         }
 
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+
         /// <summary>A trigger is stored as a bool set to true; no state machine consumes it here.</summary>
         public void SetTrigger(string name)
         {

@@ -138,6 +138,9 @@ namespace GameTests
             p.Do("frames 250");
             Assert.Equal(0f, (float)Kit.GetField(e, "speed"));
             Assert.True(Health(e) < before - (Player.GetAttack() - 1));
+            e.Reverse();
+            p.Do("frames 240");
+            Assert.Equal((float)Kit.GetField(e, "initialSpeed"), (float)Kit.GetField(e, "speed"));
         }
 
         [Fact]
@@ -194,6 +197,26 @@ namespace GameTests
             p.Do("frames 2");
             Xp drop = Object.FindObjectsOfType<Xp>().Single(x => x.XpGain >= 240);
             Assert.Equal("xp huge", drop.GetComponent<SpriteRenderer>().sprite.name);
+        }
+
+        [Fact]
+        public void WitchSpell_OpensOnce_AndGoesWithItsWitch()
+        {
+            using var p = new Play("stage");
+            Kit.Set(Player.GetComponent<UpgradeController>(), "dodgechance", 0);
+            EnemyBehaviour witch = Spawn(p, 1, At(1.5f, 0), EnemyType.Witch);
+            Kit.Set(witch, "speed", 0f, "attack", 2 * Player.GetDefense() + 20, "poisonSpellTimer", 4.9f);
+            p.Do("frames 10");
+            Kit.Set(witch, "poisonSpellCooldown", 1000f);
+            float full = Player.GetCurrentHealth();
+            p.Do("frames 150\n" + Walk("d", 0.3f) + "\nframes 120");
+            Assert.Equal(full - 20, Player.GetCurrentHealth());
+            witch = Spawn(p, 1, At(-6, 0), EnemyType.Witch);
+            Kit.Set(witch, "speed", 0f, "poisonSpellTimer", 4.9f);
+            p.Do("frames 10");
+            Kit.Set(witch, "currentHealth", 0f);
+            p.Do("frames 360");
+            Assert.Equal(0, Count("PoisonSpell(Clone)"));
         }
 
         [Fact]
