@@ -175,7 +175,7 @@ public class StandBehaviour : MonoBehaviour
                 sprite.flipX = true;
             }
 
-            if (!GameManager.Instance.IsPause)
+            if (GameManager.Instance == null || !GameManager.Instance.IsPause)
             {
                 FollowPlayer();
             }
@@ -397,7 +397,7 @@ public class StandBehaviour : MonoBehaviour
                 // Calcula o movimento para o projetil, faz ele seguir na mesma direção que ele aponta
 
                 Rigidbody2D rb = fireBall.GetComponent<Rigidbody2D>();
-                rb.velocity = spawnDirection * (50 * Time.deltaTime);
+                rb.velocity = spawnDirection * (50 / 60f);
             }
 
             // reseta o timer do ataque
@@ -476,7 +476,7 @@ public class StandBehaviour : MonoBehaviour
 
                 // Calcula o movimento para o projetil, faz ele seguir na mesma direção que ele aponta
                 Rigidbody2D rb = redMagic.GetComponent<Rigidbody2D>();
-                rb.velocity = spawnDirection * (50 * Time.deltaTime);
+                rb.velocity = spawnDirection * (50 / 60f);
 
                 // Each projectile is removed after 10 s whether or not it hits anything.
                 Destroy(redMagic, 10);
@@ -518,12 +518,12 @@ public class StandBehaviour : MonoBehaviour
     {
         // Cycle: 25 s wait, 5 s with the mode on, then 5 s after switching off before isShadowMode
         // allows a new cycle.
+        isShadowMode = true;
         yield return new WaitForSeconds(25);
 
         // No shadow ativo
         PlayerBehaviour.Instance.GetComponent<UpgradeController>().ShadowMode(10, 1000, true);
 
-        isShadowMode = true;
         yield return new WaitForSeconds(5);
 
         StartCoroutine(ShadowModeOff());
@@ -662,12 +662,12 @@ public class StandBehaviour : MonoBehaviour
     IEnumerator DragonModeOn()
     {
         // Same 25 s / 5 s / 5 s cycle as the shadow mode.
+        isDragonMode = true;
         yield return new WaitForSeconds(25);
 
         // No dragon ativo
         PlayerBehaviour.Instance.GetComponent<UpgradeController>().DragonMode(10, 100, true);
 
-        isDragonMode = true;
         yield return new WaitForSeconds(5);
 
         StartCoroutine(DragonModeOff());

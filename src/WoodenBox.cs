@@ -47,19 +47,17 @@ public class WoodenBox : MonoBehaviour
 
                 GameObject coin = Instantiate(coinPrefab, transform.position, Quaternion.identity);
 
-                StartCoroutine(MoveCoin(coin, pos));
+                coin.GetComponent<Coin>().StartCoroutine(MoveCoin(coin, pos));
             }
         }
-        // The coroutines run on this box, so destroying it stops them after the current frame.
-        // Coins stay near where they spawned.
+        // The coroutines run on the coins, so destroying the box does not stop them.
         Destroy(gameObject);
     }
 
     private IEnumerator MoveCoin(GameObject coin, Vector3 finalPosition)
     {
         Vector3 startPosition = coin.transform.position;
-        // finalPosition is an offset around the origin, not around the box. The second loop
-        // therefore moves each coin towards a point near world zero.
+        // finalPosition is an offset around the box, where each coin comes to rest.
         Vector3 initialTargetPosition = startPosition + (finalPosition.normalized * spawnRadius);
 
         float time = 0f;
@@ -76,11 +74,11 @@ public class WoodenBox : MonoBehaviour
         while (time < 1f)
         {
             time += Time.deltaTime / coinFinalFallTime;
-            coin.transform.position = Vector3.Lerp(initialTargetPosition, finalPosition, time);
+            coin.transform.position = Vector3.Lerp(initialTargetPosition, startPosition + finalPosition, time);
             yield return null;
         }
 
-        coin.transform.position = finalPosition;
+        coin.transform.position = startPosition + finalPosition;
     }
 
     private void UpdateHealth()
@@ -93,9 +91,10 @@ public class WoodenBox : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == "Bullet")
+        if (collision.gameObject.tag == "Bullet" && currentHealth > 0f)
         {
-            // Each bullet does 1 damage, so health sets how many hits break the box.
+            // Each bullet does 1 damage, so health sets how many hits break the box; hits after
+            // it breaks, in the same step, do nothing.
             currentDamage = 1f;
             anim.SetBool("hit", true);
             currentHealth -= currentDamage;

@@ -270,5 +270,28 @@ namespace GameTests
             Assert.Equal(2, Object.FindObjectOfType<StandBehaviour>().CardTier);
             Assert.True(Player.GetCurrentHealth() > hurt);
         }
+
+        [Fact]
+        public void StandTierThree_ShadowAndDragonModesRunOneCycleAtATime()
+        {
+            foreach (var (stand, key, boosted) in new[] { ("Shadow Whisper", "Stand_ShadowWhisper", 1000f), ("Dragon Zeppelin", "Stand_DragonZeppelin", 100f) })
+            {
+                using var p = new Play("stage", () => PlayerPrefs.SetInt(key, 1));
+                p.Do("frames 2");
+                Player.transform.position = new Vector3(40, 0);
+                for (int tier = 1; tier <= 3; tier++)
+                {
+                    LevelUp(p);
+                    Cards[0].RandomCard = Cards[0].CardSO.First(c => c.name == stand && c.tier == tier);
+                    p.Do(Click(Cards[0]));
+                }
+                System.Func<float> stat = boosted > 100 ? Player.GetDefense : Player.GetAttack;
+                float normal = stat();
+                p.Do("frames 1560");
+                Assert.Equal(boosted, stat());
+                p.Do("frames 360");
+                Assert.Equal(normal, stat());
+            }
+        }
     }
 }

@@ -276,16 +276,15 @@ namespace GameTests
         [Fact]
         public void PotionHealsAThird_BoxMayHoldAMimic()
         {
-            using var p = new Play("stage");
+            using var p = new Play("stage", () => PlayerPrefs.SetInt("WeaponDataIndex", 1));
+            WoodenBox box = p.Find<WoodenBox>("WoodenBox");
+            Kit.Set(box, "mimicChance", 1f, "currentHealth", 1f);
+            p.Do(Aim(box.transform.position) + "\npress leftButton\nframes 30");
+            Assert.Equal(1, Count("Mimic(Clone)"));
+            Assert.Equal(0, Count("Coin(Clone)"));
             Player.SetCurrentHealth(-Player.GetHealth() / 2);
             p.Do(Walk("s", 2));
             Assert.Equal(Player.GetHealth() * 5 / 6, Player.GetCurrentHealth(), 3);
-            WoodenBox box = p.Find<WoodenBox>("WoodenBox");
-            Kit.Set(box, "mimicChance", 1f);
-            box.BreakBox();
-            p.Do("frames 1");
-            Assert.Equal(1, Count("Mimic(Clone)"));
-            Assert.Equal(0, Count("Coin(Clone)"));
         }
 
         [Fact]
