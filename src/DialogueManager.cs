@@ -35,8 +35,8 @@ public class DialogueManager : MonoBehaviour
         // The queue must exist before StartDialogue runs, because StartDialogue clears it and
         // fills it.
         sentences = new Queue<string>();
-        StartDialogue();
         ApplySO();
+        StartDialogue();
     }
 
 

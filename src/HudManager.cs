@@ -188,15 +188,15 @@ public class HudManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts the stage coins up from the saved total minus this stage's coins, then counts the
-    /// running total up to the saved total.
+    /// Counts the stage coins up from zero, then counts the running total up from the saved total
+    /// minus this stage's coins to the saved total.
     /// </summary>
     private IEnumerator CountCoins(int coinsFromPoints, int totalCoins)
     {
         // Assumes "TotalCoins" already includes this stage's coins; e.g. saved 500 with 120 coins
-        // starts both counters at 380.
-        int currentCoins = PlayerPrefs.GetInt("TotalCoins") - totalCoins;
-        int currentTotalCoins = currentCoins;
+        // starts the total counter at 380.
+        int currentCoins = 0;
+        int currentTotalCoins = PlayerPrefs.GetInt("TotalCoins") - totalCoins;
 
         while (currentCoins < totalCoins && !isSkipping)
         {

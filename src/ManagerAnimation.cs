@@ -13,11 +13,11 @@ public class ManagerAnimation : MonoBehaviour
 
     /// <summary>
     /// Speed is set every frame from the pause flag, so any other change to Animator.speed is
-    /// overwritten; with no GameManager it is left untouched.
+    /// overwritten; with no GameManager or no Animator it is left untouched.
     /// </summary>
     void Update()
     {
-        if (GameManager.Instance != null)
+        if (GameManager.Instance != null && Animator != null)
         {
             if (GameManager.Instance.IsPause)
             {

@@ -175,8 +175,12 @@ public class ScreenSettingsManager : MonoBehaviour
     }
     public void ApplyScreenSettings()
     {
-        // Resolution is applied first with the old mode, then the mode, then vsync.
-        SetResolution(resolutionDropdown.value);
+        // Resolution is applied first with the old mode, then the mode, then vsync. With no 16:9
+        // mode listed, the resolution is left as it is.
+        if (filteredResolutions.Count > 0)
+        {
+            SetResolution(resolutionDropdown.value);
+        }
         SetFullscreenMode(fullscreenModeDropdown.value);
         SetVSync(vsyncDropdown.value);
     }

@@ -52,10 +52,10 @@ public class WantedManager : MonoBehaviour
         {
             float postersWidth = postersList[0].GetComponent<RectTransform>().rect.width;
             // Example: a parent 1000 wide and a poster 200 wide give 400, so the strip moves 400
-            // left.
+            // right.
             float centerOffset = (parentRect.rect.width - postersWidth) / 2;
 
-            parentRect.anchoredPosition = new Vector2(-centerOffset, parentRect.anchoredPosition.y);
+            parentRect.anchoredPosition = new Vector2(centerOffset, parentRect.anchoredPosition.y);
         }
     }
 }

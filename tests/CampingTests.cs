@@ -71,8 +71,11 @@ namespace GameTests
         public void Job15_Dialogue()
         {
             using var p = new Play("camping");
+            DialogueSO so = (DialogueSO)Kit.GetField(PlayerLoop.AllGameObjects().Single(g => g.name == "Dialogue").GetComponent<DialogueManager>(), "dialogueSO");
+            so.localizedDialogues[0].sentenceImages.AddRange(new[] { Kit.Sprite("guide waves"), Kit.Sprite("guide points") });
             string typing = p.Do(ToGuide + "\nscreen");
             Assert.Matches(@"text DialogueText: W\w*\r?\n", typing);
+            Assert.Contains("image Portrait: guide waves", typing);
             Assert.DoesNotContain("button Next", typing);
             string whole = p.Do("press space\npress space\npress space\nhold s\nframes 20\nrelease s\nscreen");
             Assert.Contains("text DialogueText: Welcome to the camp, traveller!", whole);
@@ -94,7 +97,7 @@ namespace GameTests
             using var p = new Play("camping", () => PlayerPrefs.SetInt("Player_Reward", 3000));
             string[] posters = Posters(p.Do(ToBoard + "\nscreen"));
             Assert.Equal(new[] { "Witch", "$300", "Boomer", "$800", "Player", "$3000", "Iron Maiden", "$5000" }, posters);
-            Assert.Equal(-400f, ((RectTransform)p.Find<Transform>("Posters")).anchoredPosition.x);
+            Assert.Equal(400f, ((RectTransform)p.Find<Transform>("Posters")).anchoredPosition.x);
         }
 
         [Fact]

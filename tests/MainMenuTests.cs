@@ -104,6 +104,11 @@ namespace GameTests
             Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
             Assert.False(Screen.fullScreen);
             Assert.Equal(0, QualitySettings.vSyncCount);
+            using var wide = new Play("MainMenu");
+            Screen.resolutions = new[] { new Resolution { width = 1920, height = 1200, refreshRate = 60 } };
+            wide.Do("click Options\nframes 1\nchoose ScreenMode 1\nchoose VSync 0\nclick Apply");
+            Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
+            Assert.Equal(0, QualitySettings.vSyncCount);
         }
 
         [Fact]
