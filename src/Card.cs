@@ -298,7 +298,7 @@ public class Card : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IP
 
     private void SetAttack(float value)
     {
-        PlayerBehaviour.Instance.SetAttack(PlayerBehaviour.Instance.GetAttack() + value);
+        PlayerBehaviour.Instance.AddAttack(PlayerBehaviour.Instance.GetAttack() + value);
     }
     private void SetHealth(float value)
     {

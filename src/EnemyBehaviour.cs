@@ -428,19 +428,19 @@ public class EnemyBehaviour : Character
 
     protected void DamagePopUp()
     {
-        GameObject popPrefab = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
-        popPrefab.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.5f, 0.5f), 1f), ForceMode2D.Impulse);
-        popPrefab.GetComponentInChildren<TextMeshProUGUI>().text = currentDamage.ToString();
-        Destroy(popPrefab, 0.6f);
+        GameObject damagePopInst = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
+        damagePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.5f, 0.5f), 1f), ForceMode2D.Impulse);
+        damagePopInst.GetComponentInChildren<TextMeshProUGUI>().text = currentDamage.ToString();
+        Destroy(damagePopInst, 0.6f);
     }
 
     protected void DamagePopUpCritical()
     {
-        GameObject popPrefab = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
-        popPrefab.GetComponentInChildren<TextMeshProUGUI>().color = Color.red;
-        popPrefab.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.5f, 0.5f), 1f), ForceMode2D.Impulse);
-        popPrefab.GetComponentInChildren<TextMeshProUGUI>().text = currentDamage.ToString();
-        Destroy(popPrefab, 0.6f);
+        GameObject damagePopInst = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
+        damagePopInst.GetComponentInChildren<TextMeshProUGUI>().color = Color.red;
+        damagePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-0.5f, 0.5f), 1f), ForceMode2D.Impulse);
+        damagePopInst.GetComponentInChildren<TextMeshProUGUI>().text = currentDamage.ToString();
+        Destroy(damagePopInst, 0.6f);
     }
 
     public void Reverse()

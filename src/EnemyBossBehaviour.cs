@@ -31,7 +31,7 @@ public class EnemyBossBehaviour : EnemyBehaviour
     private bool isAttacking;
     [SerializeField] private int numberOfWaves = 3;
     [SerializeField] private float waveInterval = 0.5f;
-    private float halfHealth;
+    private float phaseTwoHealth;
     private float attackCooldown;
     private float currentAttackTime;
     private bool alternateAttackOrigin;
@@ -67,7 +67,7 @@ public class EnemyBossBehaviour : EnemyBehaviour
     {
         // Taken before UpdateLevel changes maxHealth. A boss health of 300 gives a threshold of
         // 100.
-        halfHealth = maxHealth / 3;
+        phaseTwoHealth = maxHealth / 3;
         bossNameText.text = name;
         attackCooldown = 5f;
         currentAttackTime = attackCooldown;
@@ -174,7 +174,7 @@ public class EnemyBossBehaviour : EnemyBehaviour
     private void IronMaidenBehaviour()
     {
         // Phase two starts once, the first time health falls to the threshold or below.
-        if (currentHealth <= halfHealth && !isPhaseTwo)
+        if (currentHealth <= phaseTwoHealth && !isPhaseTwo)
         {
             isPhaseTwo = true;
             attackCooldown = 3f;

@@ -243,10 +243,10 @@ public class GameManager : MonoBehaviour
 
     }
 
-    public void GameWin(bool gameState)
+    public void GameWin(bool isLose)
     {
         // Despite the method name, the flag written is IsLose.
-        IsLose = gameState;
+        IsLose = isLose;
 
     }
 

@@ -191,19 +191,19 @@ public class HudManager : MonoBehaviour
     /// Counts the stage coins up from zero, then counts the running total up from the saved total
     /// minus this stage's coins to the saved total.
     /// </summary>
-    private IEnumerator CountCoins(int coinsFromPoints, int totalCoins)
+    private IEnumerator CountCoins(int coinsFromPoints, int stageCoins)
     {
         // Assumes "TotalCoins" already includes this stage's coins; e.g. saved 500 with 120 coins
         // starts the total counter at 380.
         int currentCoins = 0;
-        int currentTotalCoins = PlayerPrefs.GetInt("TotalCoins") - totalCoins;
+        int currentTotalCoins = PlayerPrefs.GetInt("TotalCoins") - stageCoins;
 
-        while (currentCoins < totalCoins && !isSkipping)
+        while (currentCoins < stageCoins && !isSkipping)
         {
-            currentCoins += Mathf.Max(1, (totalCoins - currentCoins) / 10);
+            currentCoins += Mathf.Max(1, (stageCoins - currentCoins) / 10);
             coinsText.text = currentCoins.ToString();
 
-            float acceleration = 1f - (float)(totalCoins - currentCoins) / totalCoins;
+            float acceleration = 1f - (float)(stageCoins - currentCoins) / stageCoins;
             yield return new WaitForSeconds(countDuration * acceleration);
 
             if (InputManager.GetActionInput())
@@ -229,7 +229,7 @@ public class HudManager : MonoBehaviour
         }
 
         // Both texts end on their final values, whether the loops finished or were skipped.
-        coinsText.text = totalCoins.ToString();
+        coinsText.text = stageCoins.ToString();
         totalCoinsText.text = PlayerPrefs.GetInt("TotalCoins").ToString();
         isSkipping = false;
     }

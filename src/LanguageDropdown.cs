@@ -55,9 +55,9 @@ public class LanguageDropdown : MonoBehaviour
     /// <summary>
     /// Indices outside 0 to 3 leave the language as it is.
     /// </summary>
-    private void DropdownValueChanged(TMP_Dropdown change)
+    private void DropdownValueChanged(TMP_Dropdown dropdown)
     {
-        switch (change.value)
+        switch (dropdown.value)
         {
             case 0:
                 LocalizationManager.Instance.SetLanguage("en");

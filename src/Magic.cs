@@ -118,7 +118,7 @@ public class Magic : MonoBehaviour
         }
 
     }
-    public void GetStandName(string name)
+    public void SetStandName(string name)
     {
         nameStand = name;
     }
@@ -216,7 +216,7 @@ public class Magic : MonoBehaviour
     {
 
         // Enemy effects apply before the tag filter below. They are keyed by the stand name passed
-        // through GetStandName.
+        // through SetStandName.
         if (coll.CompareTag("Enemy"))
         {
             if (nameStand == "Shadow Whisper")

@@ -66,19 +66,19 @@ public class ManagerLevel : MonoBehaviour
         switch (PlayerPrefs.GetInt("Upgrade_XpUpgrade"))
         {
             case 0:
-                PlayerBehaviour.Instance.SetCurrentXp(xpAmount);
+                PlayerBehaviour.Instance.AddCurrentXp(xpAmount);
                 break;
             case 1:
-                PlayerBehaviour.Instance.SetCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.15f));
+                PlayerBehaviour.Instance.AddCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.15f));
                 break;
             case 2:
-                PlayerBehaviour.Instance.SetCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.3f));
+                PlayerBehaviour.Instance.AddCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.3f));
                 break;
             case 3:
-                PlayerBehaviour.Instance.SetCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.5f));
+                PlayerBehaviour.Instance.AddCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.5f));
                 break;
             case 4:
-                PlayerBehaviour.Instance.SetCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.7f));
+                PlayerBehaviour.Instance.AddCurrentXp(Mathf.RoundToInt(xpAmount + xpAmount * 0.7f));
                 break;
         }
         if (PlayerBehaviour.Instance.GetCurrentXp() >= PlayerBehaviour.Instance.GetXp() && !GameManager.Instance.IsLevelUp)
@@ -88,13 +88,12 @@ public class ManagerLevel : MonoBehaviour
     }
     private void LevelUp()
     {
-        // SetLevel and SetCurrentXp take deltas: the level rises by one and the old threshold is
-        // subtracted, keeping the surplus.
-        PlayerBehaviour.Instance.SetLevel(1);
-        PlayerBehaviour.Instance.SetCurrentXp(-Mathf.RoundToInt(PlayerBehaviour.Instance.GetXp()));
+        // The level rises by one and the old threshold is subtracted, keeping the surplus.
+        PlayerBehaviour.Instance.AddLevel(1);
+        PlayerBehaviour.Instance.AddCurrentXp(-Mathf.RoundToInt(PlayerBehaviour.Instance.GetXp()));
         // The new requirement is computed after the level rises; e.g. level 4 needs 25 × 4^1.5 =
         // 200.
-        PlayerBehaviour.Instance.SetXp(Mathf.RoundToInt(CalculateRequiredXP()));
+        PlayerBehaviour.Instance.AddXp(Mathf.RoundToInt(CalculateRequiredXP()));
         CalculateAttributes(PlayerBehaviour.Instance.GetLevel());
     }
 

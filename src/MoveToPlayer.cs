@@ -69,8 +69,8 @@ public class MoveToPlayer : MonoBehaviour
             // × currentSpeed, so it starts near zero and grows.
             currentSpeed += (acceleration / 2) * Time.deltaTime;
             float moveSpeed = (speed / 2) * Time.deltaTime;
-            Vector2 newPos = (transform.position - PlayerBehaviour.Instance.transform.position).normalized;
-            transform.position += (Vector3)newPos * moveSpeed * currentSpeed;
+            Vector2 direction = (transform.position - PlayerBehaviour.Instance.transform.position).normalized;
+            transform.position += (Vector3)direction * moveSpeed * currentSpeed;
         }
     }
     private void MoveTowardsPlayer()

@@ -18,7 +18,7 @@ public class Parallax : MonoBehaviour
 
     void Update()
     {
-        float tempo = (cam.transform.position.x * (1 - ParallaxEffect));
+        float relativeCameraX = (cam.transform.position.x * (1 - ParallaxEffect));
         // ParallaxEffect 1 moves the layer with the camera, and 0 keeps it fixed in the world.
         float distancia = (cam.transform.position.x * ParallaxEffect);
 
@@ -30,11 +30,11 @@ public class Parallax : MonoBehaviour
 
         // When the camera passes one sprite width beyond StartPos, the layer shifts by that width
         // so it tiles endlessly.
-        if (tempo > StartPos + length)
+        if (relativeCameraX > StartPos + length)
         {
             StartPos += length;
         }
-        else if (tempo < StartPos - length)
+        else if (relativeCameraX < StartPos - length)
         {
             StartPos -= length;
         }

@@ -91,10 +91,9 @@ public class PlayerBehaviour : Character
     {
         return level;
     }
-    public void SetLevel(int level)
+    public void AddLevel(int amount)
     {
-        // Adds to the level rather than replacing it, and likewise for xp and attack below.
-        this.level += level;
+        level += amount;
     }
 
     public float GetHealth()
@@ -111,10 +110,10 @@ public class PlayerBehaviour : Character
     {
         return currentHealth;
     }
-    public void SetCurrentHealth(float health)
+    public void AddCurrentHealth(float amount)
     {
-        // Treats the argument as an amount to add, capped at maxHealth.
-        currentHealth = Mathf.Min(health + currentHealth, maxHealth);
+        // Capped at maxHealth.
+        currentHealth = Mathf.Min(amount + currentHealth, maxHealth);
     }
 
     public float GetXp()
@@ -122,9 +121,9 @@ public class PlayerBehaviour : Character
         return xp;
     }
 
-    public void SetXp(int xp)
+    public void AddXp(int amount)
     {
-        this.xp += xp;
+        xp += amount;
     }
 
     public float GetCurrentXp()
@@ -132,9 +131,9 @@ public class PlayerBehaviour : Character
         return currentXp;
     }
 
-    public void SetCurrentXp(int xp)
+    public void AddCurrentXp(int amount)
     {
-        currentXp += xp;
+        currentXp += amount;
     }
 
     public void ResetXp()
@@ -148,9 +147,9 @@ public class PlayerBehaviour : Character
         return attack;
     }
 
-    public void SetAttack(float attack)
+    public void AddAttack(float amount)
     {
-        this.attack += attack;
+        attack += amount;
     }
 
     public void SetNewAttack(float attack)
@@ -182,10 +181,10 @@ public class PlayerBehaviour : Character
     {
         // Defense is subtracted before scaling, so a hit no stronger than defense does nothing.
         currentDamage = value - defense;
-        int dodgeChance = gameObject.GetComponent<UpgradeController>().GetDodge();
+        int dodgeRoll = gameObject.GetComponent<UpgradeController>().GetDodge();
         // The result from GetDodge multiplies the damage directly. A 0 cancels the hit, and values
         // above 1 multiply it.
-        currentDamage *= dodgeChance;
+        currentDamage *= dodgeRoll;
     
 
         if(currentDamage >0){

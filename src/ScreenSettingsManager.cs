@@ -96,13 +96,13 @@ public class ScreenSettingsManager : MonoBehaviour
         fullscreenModeDropdown.ClearOptions();
         // The order must match SetFullscreenMode and GetFullscreenModeIndex: 0 exclusive, 1
         // windowed, 2 borderless window.
-        List<string> fullscreenModeOptions = new List<string> { UpdateText("options_full_screen_mode"), UpdateText("options_windowed_mode"), UpdateText("options_borderless_windowed_mode") };
+        List<string> fullscreenModeOptions = new List<string> { GetLocalizedText("options_full_screen_mode"), GetLocalizedText("options_windowed_mode"), GetLocalizedText("options_borderless_windowed_mode") };
 
         fullscreenModeDropdown.AddOptions(fullscreenModeOptions);
         fullscreenModeDropdown.value = GetFullscreenModeIndex();
         fullscreenModeDropdown.RefreshShownValue();
     }
-    private string UpdateText(string key)
+    private string GetLocalizedText(string key)
     {
         if (LocalizationManager.Instance != null)
         {

@@ -410,7 +410,7 @@ public class StandBehaviour : MonoBehaviour
     {
 
         // While this comparison holds, the countdown runs. Each time it drops below zero, a tenth
-        // of GetHealth() is passed to SetCurrentHealth and the countdown restarts at
+        // of GetHealth() is passed to AddCurrentHealth and the countdown restarts at
         // regenerationTimer.
         if (PlayerBehaviour.Instance.GetCurrentHealth() < PlayerBehaviour.Instance.GetHealth())
         {
@@ -418,7 +418,7 @@ public class StandBehaviour : MonoBehaviour
 
             if (currRegenerationTimer < 0)
             {
-                PlayerBehaviour.Instance.SetCurrentHealth(PlayerBehaviour.Instance.GetHealth() * 0.10f);
+                PlayerBehaviour.Instance.AddCurrentHealth(PlayerBehaviour.Instance.GetHealth() * 0.10f);
                 currRegenerationTimer = regenerationTimer;
             }
         }
@@ -508,7 +508,7 @@ public class StandBehaviour : MonoBehaviour
     {
         GameObject blackHole = Instantiate(magicProjectile[2], transform.position, Quaternion.identity);
         // The stand's GameObject name is handed to the black hole's Magic component.
-        blackHole.gameObject.GetComponent<Magic>().GetStandName(this.name);
+        blackHole.gameObject.GetComponent<Magic>().SetStandName(this.name);
         yield return new WaitForSeconds(10);
 
         isBlackHole = false;

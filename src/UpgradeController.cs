@@ -117,9 +117,9 @@ public class UpgradeController : MonoBehaviour
 
                 if (currRegenerationTimer < 0)
                 {
-                    // The card value is passed straight to SetCurrentHealth as the heal amount
+                    // The card value is passed straight to AddCurrentHealth as the heal amount
                     // each time the timer expires.
-                    PlayerBehaviour.Instance.SetCurrentHealth(ManagerUpgrade.Instance.Cards[i].value);
+                    PlayerBehaviour.Instance.AddCurrentHealth(ManagerUpgrade.Instance.Cards[i].value);
                     currRegenerationTimer = regenerationTimer;
                 }
             }
@@ -224,7 +224,7 @@ public class UpgradeController : MonoBehaviour
 
             // Heals a share of the damage dealt: 40 damage with vampirsmValue 0.25 heals 10. The
             // popup shows the same rounded amount.
-            PlayerBehaviour.Instance.SetCurrentHealth((int)Mathf.RoundToInt(enemyCurrentDamage * vampirsmValue));
+            PlayerBehaviour.Instance.AddCurrentHealth((int)Mathf.RoundToInt(enemyCurrentDamage * vampirsmValue));
             GameObject value1 = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
             value1.GetComponentInChildren<TextMeshProUGUI>().color = Color.green;
             value1.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);

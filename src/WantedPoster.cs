@@ -18,8 +18,8 @@ public class WantedPoster : MonoBehaviour
         // Se  o NPC destravar, output serve para  poder atualizar o conteúdo
         if (canUseSO && wantedSO != null)
         {
-            int baseReward = PlayerPrefs.GetInt(wantedSO.npcName + "_Reward", wantedSO.baseReward);
-            Setup(wantedSO, baseReward - wantedSO.baseReward);
+            int updatedReward = PlayerPrefs.GetInt(wantedSO.npcName + "_Reward", wantedSO.baseReward);
+            Setup(wantedSO, updatedReward - wantedSO.baseReward);
         }
     }
 

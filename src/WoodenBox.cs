@@ -54,11 +54,10 @@ public class WoodenBox : MonoBehaviour
         Destroy(gameObject);
     }
 
-    private IEnumerator MoveCoin(GameObject coin, Vector3 finalPosition)
+    private IEnumerator MoveCoin(GameObject coin, Vector3 finalOffset)
     {
         Vector3 startPosition = coin.transform.position;
-        // finalPosition is an offset around the box, where each coin comes to rest.
-        Vector3 initialTargetPosition = startPosition + (finalPosition.normalized * spawnRadius);
+        Vector3 initialTargetPosition = startPosition + (finalOffset.normalized * spawnRadius);
 
         float time = 0f;
 
@@ -74,11 +73,11 @@ public class WoodenBox : MonoBehaviour
         while (time < 1f)
         {
             time += Time.deltaTime / coinFinalFallTime;
-            coin.transform.position = Vector3.Lerp(initialTargetPosition, startPosition + finalPosition, time);
+            coin.transform.position = Vector3.Lerp(initialTargetPosition, startPosition + finalOffset, time);
             yield return null;
         }
 
-        coin.transform.position = startPosition + finalPosition;
+        coin.transform.position = startPosition + finalOffset;
     }
 
     private void UpdateHealth()

@@ -264,7 +264,7 @@ namespace GameTests
             LevelUp(p);
             Cards[0].RandomCard = Cards[0].CardSO.First(c => c.name == "Pheonix Riffs" && c.tier == 2);
             p.Do(Click(Cards[0]) + "\nframes 10");
-            Player.SetCurrentHealth(-50);
+            Player.AddCurrentHealth(-50);
             float hurt = Player.GetCurrentHealth();
             p.Do("frames 200");
             Assert.Equal(2, Object.FindObjectOfType<StandBehaviour>().CardTier);

@@ -129,7 +129,7 @@ namespace GameTests
             Assert.Equal((2 * (Player.GetAttack() - 1)).ToString(), popup.text);
             Assert.Equal(Color.red, popup.color);
             ManagerUpgrade.Instance.Cards.AddRange(new[] { Card("vampirsm", 1), Card("paralyze", chance), Card("bleeding", chance) });
-            Player.SetCurrentHealth(-50);
+            Player.AddCurrentHealth(-50);
             float hurt = Player.GetCurrentHealth();
             p.Do("frames 70");
             before = Health(e);
@@ -282,7 +282,7 @@ namespace GameTests
             p.Do(Aim(box.transform.position) + "\npress leftButton\nframes 30");
             Assert.Equal(1, Count("Mimic(Clone)"));
             Assert.Equal(0, Count("Coin(Clone)"));
-            Player.SetCurrentHealth(-Player.GetHealth() / 2);
+            Player.AddCurrentHealth(-Player.GetHealth() / 2);
             p.Do(Walk("s", 2));
             Assert.Equal(Player.GetHealth() * 5 / 6, Player.GetCurrentHealth(), 3);
         }
