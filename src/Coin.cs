@@ -25,12 +25,12 @@ public class Coin : MonoBehaviour
     }
     protected void ValuePopUp(int value)
     {
-        GameObject value1 = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
-        value1.GetComponentInChildren<TextMeshProUGUI>().color = Color.yellow;
-        value1.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
+        GameObject valuePopInst = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
+        valuePopInst.GetComponentInChildren<TextMeshProUGUI>().color = Color.yellow;
+        valuePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
         // Shows the gained amount, e.g. "+5".
-        value1.GetComponentInChildren<TextMeshProUGUI>().text = ("+"+ value.ToString());
-        Destroy(value1, 0.6f);
+        valuePopInst.GetComponentInChildren<TextMeshProUGUI>().text = ("+"+ value.ToString());
+        Destroy(valuePopInst, 0.6f);
     }
 
 }

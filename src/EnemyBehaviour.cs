@@ -360,14 +360,14 @@ public class EnemyBehaviour : Character
     /// </summary>
     protected virtual void UpdateLevel()
     {
-        int whichLevel = PlayerBehaviour.Instance.GetLevel();
-        if (whichLevel == 1)
+        int playerLevel = PlayerBehaviour.Instance.GetLevel();
+        if (playerLevel == 1)
         {
-            SetLevel(Random.Range(whichLevel, whichLevel + 2));
+            SetLevel(Random.Range(playerLevel, playerLevel + 2));
         }
         else
         {
-            SetLevel(Random.Range(whichLevel - 1, whichLevel + 2));
+            SetLevel(Random.Range(playerLevel - 1, playerLevel + 2));
         }
         // Variação aleatória suave
         float randomFactor = 0.05f; // Variação de 5%

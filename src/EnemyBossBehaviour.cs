@@ -93,14 +93,14 @@ public class EnemyBossBehaviour : EnemyBehaviour
     /// </summary>
     protected override void UpdateLevel()
     {
-        int whichLevel = PlayerBehaviour.Instance.GetLevel();
-        if (whichLevel <= 10)
+        int playerLevel = PlayerBehaviour.Instance.GetLevel();
+        if (playerLevel <= 10)
         {
             SetLevel(10);
         }
         else
         {
-            SetLevel(Random.Range(whichLevel - 1, whichLevel + 2));
+            SetLevel(Random.Range(playerLevel - 1, playerLevel + 2));
         }
         // Variação aleatória suave
         float randomFactor = 0.05f; // Variação de 5%

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class EnemySpecialBehaviour : EnemyBehaviour
 {
-    private bool isCanAuidoDie = true;
+    private bool canAudioDie = true;
     private bool isTypeApplied;
 
     [SerializeField] private bool isRushing = false;
@@ -386,13 +386,13 @@ public class EnemySpecialBehaviour : EnemyBehaviour
         isRushing = false;
     }
 
-    private void PlayAuidoExplosion()
+    private void PlayAudioExplosion()
     {
         // Makes sure the death sound plays only once even if Death runs on more than one tick.
-        if (isCanAuidoDie)
+        if (canAudioDie)
         {
             PlaySoundDie();
-            isCanAuidoDie = false;
+            canAudioDie = false;
         }
 
     }
@@ -402,7 +402,7 @@ public class EnemySpecialBehaviour : EnemyBehaviour
         {
             if (randomEnemy.enemyType == EnemyType.Boomer)
             {
-                PlayAuidoExplosion();
+                PlayAudioExplosion();
                 Explode();
             }
             if (randomEnemy.enemyType == EnemyType.Witch && poisonActive)

@@ -218,8 +218,8 @@ public class HudManager : MonoBehaviour
             currentTotalCoins += Mathf.Max(1, (PlayerPrefs.GetInt("TotalCoins") - currentTotalCoins) / 10);
             totalCoinsText.text = currentTotalCoins.ToString();
 
-            float acceleration1 = 1f - (float)(PlayerPrefs.GetInt("TotalCoins") - currentTotalCoins) / PlayerPrefs.GetInt("TotalCoins");
-            yield return new WaitForSeconds(countDuration * acceleration1);
+            float acceleration = 1f - (float)(PlayerPrefs.GetInt("TotalCoins") - currentTotalCoins) / PlayerPrefs.GetInt("TotalCoins");
+            yield return new WaitForSeconds(countDuration * acceleration);
 
             if (InputManager.GetActionInput())
             {

@@ -29,7 +29,7 @@ public class ShopItem : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        AplaySO();
+        ApplySO();
         costText.text = "$" + cost;
         // Checks the saved purchase flag right away, so items bought in an earlier session start
         // out greyed.
@@ -64,7 +64,7 @@ public class ShopItem : MonoBehaviour
         // shop.
         nameText.text = itemSO.GetLocalizedName(languageCode);
     }
-    private void AplaySO()
+    private void ApplySO()
     {
         itemName = itemSO.itemName;
         itemImage.sprite = itemSO.itemImage;

@@ -556,9 +556,9 @@ public class StandBehaviour : MonoBehaviour
                 Vector2 spawnPosition = (Vector2)transform.position + spawnDirection * 0.6f; // Posição inicial
 
                 // Instancia o projetil
-                GameObject ShockWave = Instantiate(magicProjectile[1], spawnPosition + new Vector2(0, 2), Quaternion.Euler(90, 0, angle));
+                GameObject shockWave = Instantiate(magicProjectile[1], spawnPosition + new Vector2(0, 2), Quaternion.Euler(90, 0, angle));
 
-                Destroy(ShockWave, 2);
+                Destroy(shockWave, 2);
             }
 
             // reseta o timer do ataque

@@ -170,10 +170,10 @@ public class UpgradeController : MonoBehaviour
     }
     protected void DodgePopUp()
     {
-        GameObject value1 = Instantiate(HudManager.Instance.dodgePopUp, gameObject.transform.position, Quaternion.identity);
+        GameObject dodgePopInst = Instantiate(HudManager.Instance.dodgePopUp, gameObject.transform.position, Quaternion.identity);
         // Small random sideways impulse so repeated popups don't stack on the same spot.
-        value1.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
-        Destroy(value1, 0.6f);
+        dodgePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
+        Destroy(dodgePopInst, 0.6f);
     }
 
     public void SetAttackCritical()
@@ -225,11 +225,11 @@ public class UpgradeController : MonoBehaviour
             // Heals a share of the damage dealt: 40 damage with vampirsmValue 0.25 heals 10. The
             // popup shows the same rounded amount.
             PlayerBehaviour.Instance.AddCurrentHealth((int)Mathf.RoundToInt(enemyCurrentDamage * vampirsmValue));
-            GameObject value1 = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
-            value1.GetComponentInChildren<TextMeshProUGUI>().color = Color.green;
-            value1.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
-            value1.GetComponentInChildren<TextMeshProUGUI>().text = Mathf.RoundToInt((enemyCurrentDamage * vampirsmValue)).ToString();
-            Destroy(value1, 1);
+            GameObject valuePopInst = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
+            valuePopInst.GetComponentInChildren<TextMeshProUGUI>().color = Color.green;
+            valuePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
+            valuePopInst.GetComponentInChildren<TextMeshProUGUI>().text = Mathf.RoundToInt((enemyCurrentDamage * vampirsmValue)).ToString();
+            Destroy(valuePopInst, 1);
 
         }
 

@@ -195,9 +195,9 @@ public class Weapon : MonoBehaviour
             Quaternion rotation = Quaternion.Euler(0, 0, angle);
 
            
-            GameObject  bullete = Instantiate(bullet, muzzle.position, transform.rotation * rotation);
+            GameObject pellet = Instantiate(bullet, muzzle.position, transform.rotation * rotation);
             // Pellets are removed after 0.25 s, which keeps shotgun range short.
-            Destroy(bullete, 0.25f);
+            Destroy(pellet, 0.25f);
         }
 
     }
