@@ -331,17 +331,11 @@ public class Card : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IP
 
         if(randomCard.tier > 1)
         {
-            List<GameObject> gos = new List<GameObject>();
-            StandBehaviour[] stands = FindObjectsOfType<StandBehaviour>();
-            foreach (var stand in stands)
+            foreach (StandBehaviour standBehaviour in FindObjectsOfType<StandBehaviour>())
             {
-                gos.Add(stand.gameObject);
-            }
-            for (int i = 0; i < gos.Count; i++)
-            {
-                if(gos[i].GetComponent<StandBehaviour>().standType == randomCard.standSO.standType)
+                if(standBehaviour.standType == randomCard.standSO.standType)
                 {
-                    gos[i].GetComponent<StandBehaviour>().CardTier = randomCard.tier;
+                    standBehaviour.CardTier = randomCard.tier;
                 }
             }
         }

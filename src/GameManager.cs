@@ -154,8 +154,7 @@ public class GameManager : MonoBehaviour
         // 125.7 s reads as "2:05".
         int seconds = Mathf.FloorToInt(gameTimer % 60);
 
-        string timeString = string.Format("{0}:{1:00}", minutes, seconds);
-        HudManager.Instance.TimerText.text = timeString.ToString();
+        HudManager.Instance.TimerText.text = string.Format("{0}:{1:00}", minutes, seconds);
     }
 
 

@@ -147,8 +147,8 @@ public class HudManager : MonoBehaviour
     private IEnumerator DisableHUD()
     {
         yield return new WaitForSeconds(30);
-        autoShooterDisable.transform.transform.localScale = Vector3.zero;
-        autoShooterActive.transform.transform.localScale = Vector3.zero;
+        autoShooterDisable.transform.localScale = Vector3.zero;
+        autoShooterActive.transform.localScale = Vector3.zero;
         keyAutoShooter.transform.localScale = Vector3.zero;
     }
 
@@ -262,8 +262,7 @@ public class HudManager : MonoBehaviour
         // e.g. 125.7 s shows as "2:05"; minutes are not wrapped into hours.
         int minutes = Mathf.FloorToInt(elapsedTime / 60);
         int seconds = Mathf.FloorToInt(elapsedTime % 60);
-        string time = string.Format("{0:0}:{1:00}", minutes, seconds);
-        timeText.text = time;
+        timeText.text = string.Format("{0:0}:{1:00}", minutes, seconds);
     }
 
     /// <summary>
@@ -283,8 +282,7 @@ public class HudManager : MonoBehaviour
         hudEndGame.SetActive(true);
         StartCoroutine(DisplayEndStageInfo(points, coinsFromPoints, coins, elapsedTime, kills));
 
-        int reward = 0;
-        reward += points / 2;
+        int reward = points / 2;
 
         // Only a strictly higher reward counts as a record and is saved; a tie hides the banner.
         if (reward > PlayerPrefs.GetInt("Player_Reward"))

@@ -120,7 +120,7 @@ public class ManagerCards : MonoBehaviour
             // the last frame before it.
             for (int i = 0; i < instantiateCards.Count; i++)
             {
-                instantiateCards[i].gameObject.GetComponent<Card>().RandomCard = instantiateCards[i].gameObject.GetComponent<Card>().GetRandomCardSO();
+                instantiateCards[i].GetComponent<Card>().RandomCard = instantiateCards[i].GetComponent<Card>().GetRandomCardSO();
             }
             allcardsDifferent = false;
         }
@@ -168,10 +168,10 @@ public class ManagerCards : MonoBehaviour
                 {
                     for (int j = i+1; j < instantiateCards.Count; j++)
                     {
-                        while (instantiateCards[i].gameObject.GetComponent<Card>().RandomCard.Equals(instantiateCards[j].gameObject.GetComponent<Card>().RandomCard))
+                        while (instantiateCards[i].GetComponent<Card>().RandomCard.Equals(instantiateCards[j].GetComponent<Card>().RandomCard))
                         {
                             
-                            instantiateCards[i].gameObject.GetComponent<Card>().RandomCard = instantiateCards[i].gameObject.GetComponent<Card>().GetRandomCardSO();
+                            instantiateCards[i].GetComponent<Card>().RandomCard = instantiateCards[i].GetComponent<Card>().GetRandomCardSO();
                             
                             allcardsDifferent = false;
                         }    

@@ -18,13 +18,13 @@ public class Parallax : MonoBehaviour
 
     void Update()
     {
-        float relativeCameraX = (cam.transform.position.x * (1 - ParallaxEffect));
+        float relativeCameraX = (cam.position.x * (1 - ParallaxEffect));
         // ParallaxEffect 1 moves the layer with the camera, and 0 keeps it fixed in the world.
-        float distancia = (cam.transform.position.x * ParallaxEffect);
+        float distancia = (cam.position.x * ParallaxEffect);
 
         // Every Parallax moves the shared camera by its camSpeed, so several layers with nonzero
         // camSpeed add up.
-        cam.transform.position += new Vector3(camSpeed * Time.deltaTime, 0);
+        cam.position += new Vector3(camSpeed * Time.deltaTime, 0);
 
         transform.position = new Vector3(StartPos + distancia, transform.position.y, transform.position.z);
 

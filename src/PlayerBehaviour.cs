@@ -199,8 +199,7 @@ public class PlayerBehaviour : Character
 
     public Vector3 GetMoveDirection()
     {
-        Vector3 move = new Vector3(InputManager.GetMovementInput().x, InputManager.GetMovementInput().y, 0).normalized;
-        return move;
+        return new Vector3(InputManager.GetMovementInput().x, InputManager.GetMovementInput().y, 0).normalized;
     }
 
     public void Heal(){

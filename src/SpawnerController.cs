@@ -123,9 +123,8 @@ public class SpawnerController : MonoBehaviour
         if (additionalSpawnTimer >= additionalSpawnTimerThreshold)
         {
             additionalSpawnTimer = 0f;
-            // currentEnemies.Count is an int, so the division already truncates. With 5 alive, up
-            // to 2 extra enemies can spawn.
-            int maxAdditionalEnemies = Mathf.FloorToInt(currentEnemies.Count / 2);
+            // With 5 alive, up to 2 extra enemies can spawn.
+            int maxAdditionalEnemies = currentEnemies.Count / 2;
 
             // A roll of 31 to 99 passes, so about a 69% chance per 10-second tick.
             if (maxAdditionalEnemies > 0 && Random.Range(0, 100) > 30)

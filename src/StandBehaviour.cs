@@ -152,7 +152,7 @@ public class StandBehaviour : MonoBehaviour
         {
             // --------------- AUX TO MOUSE WORLD POSITION -------------- //
             mousePosition = Input.mousePosition;
-            targetMousePosition = Camera.main.ScreenToWorldPoint(new Vector3(mousePosition.x, mousePosition.y, mousePosition.z));
+            targetMousePosition = Camera.main.ScreenToWorldPoint(mousePosition);
 
             // Worked example: a player speed of 5.25 gives 0.25. At 0.25 or below the result is
             // zero or negative, and Lerp clamps t to 0, so the stand does not move.
@@ -508,7 +508,7 @@ public class StandBehaviour : MonoBehaviour
     {
         GameObject blackHole = Instantiate(magicProjectile[2], transform.position, Quaternion.identity);
         // The stand's GameObject name is handed to the black hole's Magic component.
-        blackHole.gameObject.GetComponent<Magic>().SetStandName(this.name);
+        blackHole.GetComponent<Magic>().SetStandName(this.name);
         yield return new WaitForSeconds(10);
 
         isBlackHole = false;
@@ -591,7 +591,7 @@ public class StandBehaviour : MonoBehaviour
                 Vector2 spawnPosition = (Vector2)transform.position + spawnDirection * 0.4f; // Posição inicial
 
                 // Instancia o projetil
-                GameObject axel = Instantiate(magicProjectile[2], spawnPosition, Quaternion.identity);
+                Instantiate(magicProjectile[2], spawnPosition, Quaternion.identity);
             }
 
             // reseta o timer do ataque

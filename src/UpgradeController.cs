@@ -146,7 +146,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "dodgechance")
             {
-                dodgechance = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                dodgechance = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
 
@@ -182,7 +182,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "criticalchance")
             {
-                criticalChance = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value); ;
+                criticalChance = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
 
         }
@@ -224,7 +224,7 @@ public class UpgradeController : MonoBehaviour
 
             // Heals a share of the damage dealt: 40 damage with vampirsmValue 0.25 heals 10. The
             // popup shows the same rounded amount.
-            PlayerBehaviour.Instance.AddCurrentHealth((int)Mathf.RoundToInt(enemyCurrentDamage * vampirsmValue));
+            PlayerBehaviour.Instance.AddCurrentHealth(Mathf.RoundToInt(enemyCurrentDamage * vampirsmValue));
             GameObject valuePopInst = Instantiate(HudManager.Instance.damegePopUp, gameObject.transform.position, Quaternion.identity);
             valuePopInst.GetComponentInChildren<TextMeshProUGUI>().color = Color.green;
             valuePopInst.GetComponent<Rigidbody2D>().AddForce(new Vector3(Random.Range(-0.5f, 0.5f), 1), ForceMode2D.Impulse);
@@ -242,7 +242,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "fragmentation")
             {
-                fragmentationValue = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                fragmentationValue = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
 
@@ -262,7 +262,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "rebound")
             {
-                reboundValue = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                reboundValue = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
     }
@@ -283,7 +283,7 @@ public class UpgradeController : MonoBehaviour
             // match exactly.
             if (ManagerUpgrade.Instance.Cards[i].name == "Fire Bullet")
             {
-                fireValue = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                fireValue = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
     }
@@ -302,7 +302,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "paralyze")
             {
-                paralyzeChance = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                paralyzeChance = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
     }
@@ -323,7 +323,7 @@ public class UpgradeController : MonoBehaviour
         {
             if (ManagerUpgrade.Instance.Cards[i].name == "bleeding")
             {
-                bleedingChance = (int)Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
+                bleedingChance = Mathf.RoundToInt(ManagerUpgrade.Instance.Cards[i].value);
             }
         }
     }

@@ -98,8 +98,6 @@ public class Weapon : MonoBehaviour
             }
        
         }
-
-        WeaponType currentWeaponType = weaponData[dataIndex].weaponType;
     }
 
     private void UpdateWeaponHud()
