@@ -585,7 +585,7 @@ public class EnemyBehaviour : Character
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.gameObject.layer == 3)
+        if (collision.gameObject.layer == LayerMask.NameToLayer("Player"))
         {
             PlayerBehaviour.Instance.GetHit(attack);
         }

@@ -452,7 +452,7 @@ public class StandBehaviour : MonoBehaviour
             // The trails start at i = 1, so the first one spawns one spacing away from the wall
             // rather than on it.
             Vector3 spawnPosition = fireWallTransform.position + fireWallTransform.forward * (i * fireTrailSpacing);
-            GameObject trail = Instantiate(magicProjectile[3], spawnPosition, Quaternion.Euler(0 , 0, 0));
+            GameObject trail = Instantiate(magicProjectile[3], spawnPosition, Quaternion.identity);
             Destroy(trail, 3);
             yield return new WaitForSeconds(0.5f);
         }
