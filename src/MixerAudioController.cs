@@ -17,7 +17,7 @@ public class MixerAudioController : MonoBehaviour
 
     private void Start()
     {
-        // Sincroniza os sliders com os valores dos parï¿½metros do AudioMixer
+        // Sincroniza os sliders com os valores dos parâmetros do AudioMixer
         SyncSliderWithVolume(masterSlider, "MasterVolume");
         SyncSliderWithVolume(musicSlider, "MusicVolume");
         SyncSliderWithVolume(sfxSlider, "SFXVolume");
@@ -46,7 +46,7 @@ public class MixerAudioController : MonoBehaviour
         else
         {
             // Log10(0) is negative infinity, so zero is mapped to -80 dB instead.
-            audioMixer.SetFloat(parameter, -80); // Mutar o udio (valor mï¿½nimo)
+            audioMixer.SetFloat(parameter, -80); // Mutar o áudio (valor mínimo)
         }
     }
 
