@@ -66,8 +66,8 @@ public class Bullet : MonoBehaviour
                     // 90, 180 and 270 degrees from up.
                     float angle = i * 360f / fragCount;
                     Vector2 dir = Quaternion.Euler(0, 0, angle) * Vector2.up;
-                    Vector2 firePos = (Vector2)this.transform.position + dir * 0.2f;
-                    Rigidbody2D rbBullet = Instantiate(bulletFragmentation, firePos, Quaternion.identity).GetComponent<Rigidbody2D>();
+                    Vector2 fragmentPos = (Vector2)this.transform.position + dir * 0.2f;
+                    Rigidbody2D rbBullet = Instantiate(bulletFragmentation, fragmentPos, Quaternion.identity).GetComponent<Rigidbody2D>();
                     rbBullet.velocity = dir * spd;
                 }
             }

@@ -55,7 +55,7 @@ public class DetectPlayerRaycast : MonoBehaviour
         {
             menuHud.SetActive(true);
 
-            GetGunPlayer(false);
+            SetGunPlayer(false);
 
             if (firstButton != null && MenuManager.Instance != null)
             {
@@ -70,10 +70,10 @@ public class DetectPlayerRaycast : MonoBehaviour
         if (menuHud != null && !npcInGame)
         {
             menuHud.SetActive(false);
-            GetGunPlayer(true);
+            SetGunPlayer(true);
         }
     }
-    public void GetGunPlayer(bool canUseGun)
+    public void SetGunPlayer(bool canUseGun)
     {
         if (player != null)
         {

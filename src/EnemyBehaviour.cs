@@ -56,10 +56,10 @@ public class EnemyBehaviour : Character
 
     protected bool isParalyzed;
     private float currParalyze;
-    private int paralyzeChance;
+    private int paralyzeRoll;
     private float paralyzeTimer = 5f;
 
-    private int bleedingChance;
+    private int bleedingRoll;
     private bool isBleeding;
     private float bleedingTimer = 4f;
 
@@ -520,11 +520,11 @@ public class EnemyBehaviour : Character
                 // only when the upgrade returns exactly 1.
                 if (collision.GetComponent<BulletProperties>().isRealBullet)
                 {
-                    PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetVampirsmBullet(currentDamage);
-                    paralyzeChance = PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetParalyze();
-                    if (paralyzeChance == 1) isParalyzed = true;
-                    bleedingChance = PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetBleeding();
-                    if (bleedingChance == 1) isBleeding = true;
+                    PlayerBehaviour.Instance.GetComponent<UpgradeController>().ApplyVampirsmBullet(currentDamage);
+                    paralyzeRoll = PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetParalyze();
+                    if (paralyzeRoll == 1) isParalyzed = true;
+                    bleedingRoll = PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetBleeding();
+                    if (bleedingRoll == 1) isBleeding = true;
                 }
                 currentHealth -= currentDamage;
             }
@@ -573,7 +573,7 @@ public class EnemyBehaviour : Character
         if (currentDamage >= 1)
         {
             bloodParticle.Play();
-            PlayerBehaviour.Instance.GetComponent<UpgradeController>().GetVampirsmBullet(currentDamage);
+            PlayerBehaviour.Instance.GetComponent<UpgradeController>().ApplyVampirsmBullet(currentDamage);
             currentHealth -= currentDamage;
         }
         else

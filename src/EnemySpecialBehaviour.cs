@@ -431,9 +431,9 @@ public class EnemySpecialBehaviour : EnemyBehaviour
         GameObject xp = Instantiate(dropXp, gameObject.transform.position, Quaternion.identity);
         // XP drop is level times 9, scaled by xpExtra and a ±10% roll: level 3 with xpExtra 1
         // gives 27, rounded from 24.3 to 29.7.
-        int xpCustom = level * 9;
-        float randomGainXp = Random.Range(0.9f, 1.1f);
-        xp.GetComponent<Xp>().XpGain = Mathf.RoundToInt(xpCustom * xpExtra * randomGainXp);
+        int baseXp = level * 9;
+        float randomFactor = Random.Range(0.9f, 1.1f);
+        xp.GetComponent<Xp>().XpGain = Mathf.RoundToInt(baseXp * xpExtra * randomFactor);
         ScoreManager.Instance.AddPoints(Mathf.RoundToInt(bounty / 2));
         ScoreManager.Instance.AddKill();
     }

@@ -127,7 +127,7 @@ public class NpcDialogueController : DialogueManager
         }
         // The detector on this NPC is destroyed along with it, so the gun and time are restored
         // here first.
-        npcPrefab.GetComponent<DetectPlayerRaycast>().GetGunPlayer(true);
+        npcPrefab.GetComponent<DetectPlayerRaycast>().SetGunPlayer(true);
         PlayerBehaviour.Instance.GetComponent<UpgradeController>().IsTimePaused = false;
         Destroy(npcPrefab);
     }

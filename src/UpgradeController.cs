@@ -217,7 +217,7 @@ public class UpgradeController : MonoBehaviour
         }
     }
 
-    public void GetVampirsmBullet(float enemyCurrentDamage)
+    public void ApplyVampirsmBullet(float enemyCurrentDamage)
     {
         if (vampirsmValue > 0)
         {
