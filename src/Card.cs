@@ -298,7 +298,7 @@ public class Card : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IP
 
     private void SetAttack(float value)
     {
-        PlayerBehaviour.Instance.AddAttack(PlayerBehaviour.Instance.GetAttack() + value);
+        PlayerBehaviour.Instance.AddAttack(value);
     }
     private void SetHealth(float value)
     {

@@ -240,10 +240,10 @@ namespace GameTests
             Assert.DoesNotContain("text IconTier", p.Screen());
 
             LevelUp(p);
-            float defense = Player.GetDefense();
-            Cards[1].RandomCard = Cards[1].CardSO.First(c => c.name == "defense");
+            float attack = Player.GetAttack();
+            Cards[1].RandomCard = Cards[1].CardSO.First(c => c.name == "attack");
             p.Do(Click(Cards[1]));
-            Assert.Equal(defense + 1, Player.GetDefense());
+            Assert.Equal(attack + 2, Player.GetAttack());
 
             CardSO[] upgrades = Cards[0].CardSO.Where(c => c.type == 0 && c.tier == 1).Take(4).ToArray();
             CardSO tierTwo = Cards[0].CardSOTierPlus.First(c => c.type == 0);
