@@ -12,12 +12,6 @@ namespace UnityEngine
         private static readonly List<string> played = new List<string>();
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-
-        /// <summary>True from Play until Stop; time does not end a clip here.</summary>
-        public bool isPlaying { get; private set; }
-
         /// <summary>Starts clip; a disabled or inactive source, or one with no clip, stays silent.</summary>
         public void Play()
         {
@@ -25,13 +19,7 @@ namespace UnityEngine
             {
                 return;
             }
-            isPlaying = true;
             played.Add(clip.name);
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         /// <summary>Plays clip once without replacing this source's clip; a null clip is ignored.</summary>

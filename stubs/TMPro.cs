@@ -20,10 +20,6 @@ namespace TMPro
         {
             public string text { get; set; }
 
-            public OptionData()
-            {
-            }
-
             public OptionData(string text)
             {
                 this.text = text;

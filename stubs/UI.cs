@@ -21,15 +21,6 @@ namespace UnityEngine.UI
             highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
             selectedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
         };
-
-        /// <summary>Makes this object the current EventSystem's selection.</summary>
-        public virtual void Select()
-        {
-            if (EventSystem.current != null)
-            {
-                EventSystem.current.SetSelectedGameObject(gameObject);
-            }
-        }
     }
 
     public class Button : Selectable

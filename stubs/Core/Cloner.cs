@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        internal static Object Clone(Object original, Transform parent, (Vector3 pos, Quaternion rot)? placement, bool worldPositionStays)
+        internal static Object Clone(Object original, Transform parent, (Vector3 pos, Quaternion rot)? placement)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -40,11 +40,6 @@ namespace UnityEngine
             {
                 t.position = placement.Value.pos;
                 t.rotation = placement.Value.rot;
-            }
-            else if (parent != null && worldPositionStays)
-            {
-                t.position = srcGo.transform.position;
-                t.rotation = srcGo.transform.rotation;
             }
             if (go.activeInHierarchy) PlayerLoop.Activate(go);
             return (Object)map[original];

@@ -17,7 +17,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
 
         public GameObject(string name, params Type[] componentTypes)
@@ -89,11 +88,6 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
@@ -145,13 +139,7 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
@@ -180,21 +168,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = PlayerLoop.FindMessage(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutine(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutine(this, null, routine);
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            PlayerLoop.Send(this, methodName);
-        }
+        public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutine(this, routine);
     }
 }

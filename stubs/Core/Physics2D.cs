@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public void MovePosition(Vector2 target) => moveTarget = target;
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
@@ -91,16 +89,11 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -116,8 +109,6 @@ namespace UnityEngine
         }
 
         private int mask;
-
-        public int value { get => mask; set => mask = value; }
 
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
@@ -205,7 +196,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;

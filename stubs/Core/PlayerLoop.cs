@@ -295,13 +295,11 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
         {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner).ToList())
-            {
-                if ((routine == null && enumerator == null) || c == routine || c.root == enumerator) c.done = true;
-            }
-            coroutines.RemoveAll(c => c.done);
+            if (routine == null || routine.owner != (object)owner) return;
+            routine.done = true;
+            coroutines.Remove(routine);
         }
 
         private static void StopOwned(Behaviour b)

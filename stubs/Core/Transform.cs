@@ -54,11 +54,8 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(new Vector3(value.y, -value.x, 0)); }
+        public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
-
-        private static Quaternion FromTo(Vector3 dir) => Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -82,16 +79,9 @@ namespace UnityEngine
             position += relativeTo == Space.Self ? rotation * translation : translation;
         }
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public Transform parent
-        {
-            get => parentTransform == null || parentTransform.destroyed ? null : parentTransform;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentTransform == null || parentTransform.destroyed ? null : parentTransform;
 
         public Transform root => parent == null ? this : parent.root;
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
