@@ -106,14 +106,9 @@ namespace Example
 
         private static string N(float v) => v.ToString("0.00", CultureInfo.InvariantCulture);
 
-        public static GameObject Find(string name)
-        {
-            return PlayerLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        }
-
         private void With<T>(string name, Action<T> action) where T : Component
         {
-            T c = Find(name)?.GetComponent<T>();
+            T c = GameObject.Find(name)?.GetComponent<T>();
             if (c == null)
             {
                 output.WriteLine("no active " + name);
@@ -124,7 +119,7 @@ namespace Example
 
         private void Click(string name)
         {
-            GameObject go = Find(name);
+            GameObject go = GameObject.Find(name);
             if (go == null)
             {
                 output.WriteLine("no active " + name);

@@ -36,7 +36,7 @@ namespace GameTests
 
         public string Screen() => Do("screen");
 
-        public T Find<T>(string name) where T : Component => Host.Find(name)?.GetComponent<T>();
+        public T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
 
         public void Dispose()
         {

@@ -124,7 +124,7 @@ namespace GameTests
             using var p = new Play("stage");
             p.Do("frames 2\nmouse 1500 540\npress r\nhold leftButton\nframes 1\nrelease leftButton");
             Assert.Contains("text CurrentBullets: 03", p.Screen());
-            GameObject bullet = Host.Find("Bullet(Clone)");
+            GameObject bullet = GameObject.Find("Bullet(Clone)");
             float x = bullet.transform.position.x;
             p.Do("frames 10");
             Assert.True(bullet.transform.position.x > x + 1 && Mathf.Abs(bullet.transform.position.y) < 0.01f);

@@ -19,7 +19,7 @@ namespace Example
                 "bounty", 100f, "dashSpeed", 6f, "projectileSpeed", 3f, "projectilePrefab", enemyBullet);
             Kit.Set(boss.GetComponent<EnemyBossBehaviour>(), "rb", boss.GetComponent<Rigidbody2D>());
             Object.Instantiate(boss, p + new Vector3(0, 4), Quaternion.identity);
-            Ground("GroundHard", 8, p.x, p.y, 24);
+            Ground("GroundHard", p.x, p.y, 24);
             Walls(p, 12, 8);
         }
     }

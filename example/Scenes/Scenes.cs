@@ -5,7 +5,6 @@ namespace Example
     {
         public static void Build(string name)
         {
-            Kit.NewScene();
             switch (name)
             {
                 case "MainMenu":

@@ -48,8 +48,8 @@ namespace Example
             {
                 points.Add(Kit.Obj("StandPoint", go.transform, v.x, v.y).transform);
             }
-            PlayerBehaviour pb = Kit.Add<PlayerBehaviour>(go, "rig", go.GetComponent<Rigidbody2D>(), "sprite", sprite, "level", 1, "xp", 25,
-                "maxHealth", 100f, "currentHealth", 100f, "speed", 50f, "rollSpeed", 100f, "attack", 10f, "defense", 1f, "anim", anim,
+            PlayerBehaviour pb = Kit.Add<PlayerBehaviour>(go, "level", 1, "xp", 25,
+                "maxHealth", 100f, "speed", 50f, "rollSpeed", 100f, "attack", 10f, "defense", 1f, "anim", anim,
                 "clipAttack", Kit.Clip("shot"), "clipHit", Kit.Clip("player hit"), "clipDie", Kit.Clip("player die"));
             pb.standPoint = points;
             Kit.Add<UpgradeController>(go, "generalChance", 20, "criticalChance", 1, "criticalDamege", 2, "dodgechance", 1,

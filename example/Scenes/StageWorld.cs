@@ -65,8 +65,8 @@ namespace Example
             Kit.Add<ManagerAnimation>(box, "animator", box.AddComponent<Animator>());
             Kit.Add<WoodenBox>(box, "coinPrefab", coin, "mimicPrefab", mimic, "health", 3f, "spawnRadius", 0.6f);
 
-            Ground("GroundHard", 8, p.x - 6, p.y, 16);
-            Ground("GroundSoft", 9, p.x + 7, p.y, 10);
+            Ground("GroundHard", p.x - 6, p.y, 16);
+            Ground("GroundSoft", p.x + 7, p.y, 10);
             Walls(p, 12, 8);
         }
 
@@ -176,9 +176,9 @@ namespace Example
         }
 
         /// <summary>A ground zone for FootStep: a trigger on the GroundHard or GroundSoft layer that bullets ignore.</summary>
-        private static void Ground(string name, int layer, float x, float y, float width)
+        private static void Ground(string name, float x, float y, float width)
         {
-            Body(Kit.Obj(name, null, x, y), "Contemptible", layer, 0, true, false).GetComponent<BoxCollider2D>().size = new Vector2(width, 24);
+            Body(Kit.Obj(name, null, x, y), "Contemptible", LayerMask.NameToLayer(name), 0, true, false).GetComponent<BoxCollider2D>().size = new Vector2(width, 24);
         }
 
         /// <summary>Four walls on the Wall layer whose animator SpawnerRandomizeAnimator picks and ManagerAnimation freezes in a pause.</summary>
