@@ -15,13 +15,13 @@ namespace GameTests
         private readonly StringWriter output = new StringWriter();
         public Host Host { get; }
 
-        public Play(string scene, Action prefs = null, int seed = 1)
+        public Play(string scene, Action prefs = null)
         {
             Directory.CreateDirectory(dataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
             PlayerPrefs.Reload();
             prefs?.Invoke();
-            UnityEngine.Random.InitState(seed);
+            UnityEngine.Random.InitState(1);
             Host = new Host(output);
             Host.Start(scene);
         }
